@@ -1,0 +1,7 @@
+namespace Melretro.PointAdmin.WCAW {
+    public enum CheckValues {
+        Checked,
+        Unchecked,
+        Indeterminate
+    }
+}

@@ -1,0 +1,106 @@
+using System;
+using System.Windows.Forms;
+
+
+namespace Melretro.PointAdmin.QuickLink
+{
+
+/*
+	A ToolStripMenuItem with a Url, menu path and command
+
+*/
+	public class ToolStripMenuItemWithUrl : ToolStripMenuItem
+	{
+		/// <summary>
+		/// The fields start as empty strings rather than null, so an unset value can be read
+		/// without a null check.
+		/// </summary>
+		public string URL = string.Empty;
+		public string MenuPath = string.Empty;
+		public string MenuCommand = string.Empty;
+		
+		/// constructor
+		public ToolStripMenuItemWithUrl()
+		{
+		}
+
+	}//end ToolStripMenuWithUrl
+
+/*
+	A ToolStripDropDownItem with a Url, menu path and command
+
+*/
+	public class ToolStripDropDownItemWithUrl : ToolStripDropDownItem
+	{
+		public string URL = string.Empty;
+		public string MenuPath = string.Empty;
+		public string MenuCommand = string.Empty;
+		
+		/// constructor
+		public ToolStripDropDownItemWithUrl()
+		{
+		}
+
+	}//end ToolStripDropDownItemWithUrl
+	
+/*
+	A Listview item with some new fields to provide params for building list views 
+
+*/
+	public class LinkListViewItem : ListViewItem
+	{
+		/// <summary>
+		/// Set these fields before calling SetLvItem, because their values are copied into the row
+		/// at the time of the call.
+		/// </summary>
+		public String Type = string.Empty; 
+		public String Group = string.Empty; 
+		public String Command = string.Empty;
+		public String Url = string.Empty;
+		public String Description = string.Empty;
+		public String SpVersion = string.Empty;
+		
+		/// <summary>
+		/// Only Text is set and no subitems are added, so the row shows just the command in the
+		/// first column.
+		/// </summary>
+		public void SetLvItemCommandOnly()
+		{
+			//set the text field to the command
+			this.Text = this.Command;
+		}
+		
+		/// <summary>
+		/// Text fills column 0 with Type, and the subitems fill columns 1 to 5 in the order
+		/// Command, Description, Url, Group, SpVersion. A second call appends another five
+		/// subitems, so call it once per item.
+		/// </summary>
+		public void SetLvItem()
+		{
+			//set the text field to the first field
+			this.Text = this.Type;
+			
+			//set the subItems array
+			this.SubItems.AddRange( new string[]{this.Command,this.Description,this.Url,this.Group,this.SpVersion} );
+			
+		}//end SetLvItem
+
+	}//end LinkListViewItem
+
+
+	/*
+		A browser object to host content of sp_Helps
+	*/
+	public class WebBrowserSpCommand : WebBrowser 
+	{
+		public string SiteTitle = string.Empty;
+		public string CommandCaption = string.Empty;
+		public string StartUrl = string.Empty;
+		
+		public WebBrowserSpCommand()
+		{
+		}//end constructor
+		
+	}//end WebBrowserSpCommand
+
+}//end namespace QuickLink

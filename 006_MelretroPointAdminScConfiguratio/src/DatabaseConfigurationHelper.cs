@@ -1,0 +1,23 @@
+using Melretro.SharePoint.Shared;
+using Melretro.PointAdmin.Common;
+using Melretro.PointAdmin.Common.Controls;
+using System.Data.SqlServerCe;
+using BBS.TracerX;
+using Melretro.SharePoint.Shared.Packets;
+using System.Windows.Forms;
+
+using MyTreeNode = System.Windows.Forms.TreeNode;
+using Microsoft.Win32;
+
+namespace Melretro.PointAdmin.ScConfiguration
+{
+    /// <summary>
+    /// Holds no state or behaviour. Constructing it has no effect.
+    /// </summary>
+    class DatabaseConfigurationHelper
+    {
+        public DatabaseConfigurationHelper()
+        {
+        }
+    }
+}
