@@ -3237,7 +3237,7 @@ namespace Melretro.SharePoint.WebService
                     _SharePointList.ID = spList.ID.ToString();
 
                     _SharePointList.Hidden = spList.Hidden;
-                    _SharePointList.SpBaseType = spList.BaseType;
+                    _SharePointList.SpBaseType = (SpListBaseType)spList.BaseType;
 
                     ListToAddTo.Add(_SharePointList);
                 }

@@ -1241,7 +1241,7 @@ namespace Melretro.SharePoint.WebService.Security
             // elsewhere, only sets the flag on the existing entry.
             if (!(GroupsForUser.ContainsKey(sFullSamGroupName)))
             {
-                // Entries created here have no ParentGroups list.
+                // Entries created here start with an empty ParentGroups list.
                 GroupInfo gInfo = new GroupInfo();
                 gInfo.Name = sFullSamGroupName;
                 gInfo.DirectMember = true;
@@ -1361,8 +1361,8 @@ namespace Melretro.SharePoint.WebService.Security
                 else
                 {
                     LoggingWs.LogInfo("EnumerateGroupsForUser: updating parent groups for {0} to add {1}", sFullSamGroupName, sGroupForUserFullSam);
-                    // This throws if the existing entry was created by AddGroupToList without a
-                    // ParentGroups list. The catch then skips the rest of this value.
+                    // An entry created by AddGroupToList (a direct membership) has an empty
+                    // ParentGroups list, so the parent is added to it as well.
                     GroupsForUser[sFullSamGroupName].ParentGroups.Add(sGroupForUserFullSam);
                 }
 

@@ -1,0 +1,57 @@
+// Stand-in for the DevComponents DotNetBar enums (DevComponents.DotNetBar2.dll). Only the members
+// the Melretro tools name are here; they choose looks that the stand-in controls do not draw.
+
+namespace DevComponents.DotNetBar
+{
+    /// <summary>
+    /// Visual style of a control.
+    /// </summary>
+    public enum eDotNetBarStyle
+    {
+        Office2007
+    }
+
+    /// <summary>
+    /// Part of the colour scheme a colour is taken from.
+    /// </summary>
+    public enum eColorSchemePart
+    {
+        PanelBackground,
+        PanelBackground2,
+        PanelBorder,
+        PanelText
+    }
+
+    /// <summary>
+    /// Border line of one side of a styled control. None (the default) draws no line.
+    /// </summary>
+    public enum eStyleBorderType
+    {
+        None,
+        Solid
+    }
+
+    /// <summary>
+    /// Shape of a styled control's corners.
+    /// </summary>
+    public enum eCornerType
+    {
+        Rounded
+    }
+
+    /// <summary>
+    /// Vertical alignment of a styled control's text.
+    /// </summary>
+    public enum eStyleTextAlignment
+    {
+        Near
+    }
+
+    /// <summary>
+    /// How a balloon appears.
+    /// </summary>
+    public enum eAlertAnimation
+    {
+        None
+    }
+}
