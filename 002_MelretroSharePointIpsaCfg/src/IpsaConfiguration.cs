@@ -448,8 +448,8 @@ namespace Melretro.SharePoint.IpsaCfg
                     {
                         foreach (VirtualDirectory virtDir in app.VirtualDirectories)
                         {
-                            Log.InfoFormat("Comparing vdir {0} to {1}", virtDir.Path, ipsaConfigurationData.VirtualDirectory);
-                            if (String.Compare(virtDir.Path, ipsaConfigurationData.VirtualDirectory, true) == 0)
+                            Log.InfoFormat("Comparing application {0} to /{1}", app.Path, ipsaConfigurationData.VirtualDirectory);
+                            if (String.Compare(app.Path, "/" + ipsaConfigurationData.VirtualDirectory, true) == 0)
                             {
                                 Log.InfoFormat("Found the virtual directory {0}", virtDir.PhysicalPath);
                                 _VirtualDirectoryExists = true;

@@ -14,6 +14,16 @@ namespace Melretro.PointAdmin.Common
     {
         public const string IpsaNamespace = "http://tempuri.org/";
 
+        #region Connection
+
+        [SoapDocumentMethod(IpsaNamespace + "CheckConnection")]
+        public string CheckConnection()
+        {
+            return (string)this.Invoke("CheckConnection", new object[0])[0];
+        }
+
+        #endregion
+
         #region Enumeration
 
         [SoapDocumentMethod(IpsaNamespace + "EnumerateSiteCollection")]

@@ -1,7 +1,7 @@
 namespace Melretro.PointAdmin.SpaceTrends
 {
     using Melretro.PointAdmin.Common;
-    using Melretro.PointAdmin.Common.CoreGlobalsSptk;
+    using static Melretro.PointAdmin.Common.CoreGlobalsSptk;
 
 	/// <summary>
 	/// ProductConstants contains values that vary from product to product.

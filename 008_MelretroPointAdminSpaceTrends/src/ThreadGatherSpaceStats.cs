@@ -110,15 +110,20 @@ namespace Melretro.PointAdmin.SpaceTrends
 
                     WebDocLibSpaceUsage webUsage = new WebDocLibSpaceUsage(si, ParentForm);
 
-                    si.SpaceUsedMB = webUsage.GetSpaceUsed();
-                    // Snapshot time is local time and is stamped even when the run was aborted and
-                    // the size is zero.
-                    si.LastSnapshot = DateTime.Now;
+                    // The result goes into a copy: the row's SiteInfo keeps its saved size and time
+                    // unless WorkerThreadDone takes the result, which it does not after an abort.
+                    SiteInfo siResult = new SiteInfo();
+                    siResult.FriendlyName = si.FriendlyName;
+                    siResult.URL = si.URL;
+                    siResult.AllSubsites = si.AllSubsites;
+                    siResult.SpaceUsedMB = webUsage.GetSpaceUsed();
+                    // Snapshot time is local time.
+                    siResult.LastSnapshot = DateTime.Now;
 
                     // put this result back into the main thread
                     ParentForm.txtStatus.BeginInvoke(
                         new WorkerThreadDoneDelegate(
-                            ParentForm.WorkerThreadDone), new object[]{si});
+                            ParentForm.WorkerThreadDone), new object[]{siResult});
                 }
                 catch (Exception e)
                 {

@@ -19,7 +19,11 @@ namespace DevComponents.DotNetBar
         PanelBackground,
         PanelBackground2,
         PanelBorder,
-        PanelText
+        PanelText,
+        BarBackground,
+        BarBackground2,
+        BarDockedBorder,
+        ItemText
     }
 
     /// <summary>
@@ -53,5 +57,40 @@ namespace DevComponents.DotNetBar
     public enum eAlertAnimation
     {
         None
+    }
+
+    /// <summary>
+    /// Colour set of a ButtonX.
+    /// </summary>
+    public enum eButtonColor
+    {
+        OrangeWithBackground
+    }
+
+    /// <summary>
+    /// Kind of a ProgressBarX: a bar that fills up, or a marquee that runs while the end is unknown.
+    /// </summary>
+    public enum eProgressItemType
+    {
+        Standard,
+        Marquee
+    }
+
+    /// <summary>
+    /// Border of a PanelEx or of an ExpandablePanel's title.
+    /// </summary>
+    public enum eBorderType
+    {
+        None,
+        SingleLine,
+        RaisedInner
+    }
+
+    /// <summary>
+    /// Where a Slider shows its label.
+    /// </summary>
+    public enum eSliderLabelPosition
+    {
+        Right
     }
 }

@@ -7,7 +7,6 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Security.Principal;
 using Microsoft.SharePoint;
 
 namespace Microsoft.SharePoint.Administration
@@ -271,7 +270,7 @@ namespace Microsoft.SharePoint.Administration
     {
         internal SPQuotaTemplate() { }
 
-        public string Name { get; set; }
+        public string Name { get; internal set; }
     }
 
     public class SPQuotaTemplateCollection : SPBaseCollection<SPQuotaTemplate>

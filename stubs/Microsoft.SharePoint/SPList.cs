@@ -43,6 +43,7 @@ namespace Microsoft.SharePoint
         public string Title => m_Title;
         public SPBaseType BaseType => m_BaseType;
         public bool Hidden => m_Hidden;
+        public bool EnableVersioning => m_EnableVersioning;
         public int ReadSecurity => m_ReadSecurity;
         public int WriteSecurity => m_WriteSecurity;
         public SPUser Author => m_Author;
@@ -87,6 +88,8 @@ namespace Microsoft.SharePoint
         internal long m_Size;
         /// <summary>Older versions of the file.</summary>
         internal readonly List<FileVersion> m_Versions = new List<FileVersion>();
+        /// <summary>When the current version was written (uploads); MinValue for the farm file's items.</summary>
+        internal DateTime m_Modified;
         /// <summary>Null when the item inherits its folder's or list's role assignments.</summary>
         internal List<SPRoleAssignment> m_RoleAssignments;
 
@@ -108,6 +111,8 @@ namespace Microsoft.SharePoint
         public SPWeb Web => m_List.m_Web;
         /// <summary>The folder for a folder item, else null.</summary>
         public SPFolder Folder => m_IsFolder ? new SPFolder(Url) : null;
+        /// <summary>The file of an item of a document library, else null.</summary>
+        public SPFile File => !m_IsFolder && m_List.m_BaseType == SPBaseType.DocumentLibrary ? new SPFile(this) : null;
         public SPFieldCollection Fields => new SPFieldCollection();
 
         /// <summary>

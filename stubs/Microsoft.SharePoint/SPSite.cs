@@ -4,7 +4,6 @@
 // every SPSite opened on it reads and writes that object.
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using Microsoft.SharePoint.Administration;
 

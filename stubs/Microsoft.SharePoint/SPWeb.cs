@@ -44,6 +44,8 @@ namespace Microsoft.SharePoint
         public bool AllowUnsafeUpdates { get; set; }
         public SPWebCollection Webs => new SPWebCollection(m_Webs);
         public SPListCollection Lists => new SPListCollection(m_Lists);
+        /// <summary>Adds files to the web's document libraries (see SPFileCollection.Add).</summary>
+        public SPFileCollection Files => new SPFileCollection(this);
         public SPAlertCollection Alerts => new SPAlertCollection(m_Alerts);
         public SPGroupCollection SiteGroups => new SPGroupCollection(m_Site.Groups);
         public SPUserCollection SiteAdministrators => new SPUserCollection(m_Site.Administrators);

@@ -581,9 +581,9 @@ namespace Melretro.SharePoint.Provider
                                 case "Quota.StorageMaximumLevel":
                                     try
                                     {
-                                        if (SPSite.Quota.StorageMaximumLevel != (long)pair.Value)
+                                        if (MelretroMath.GetMB(SPSite.Quota.StorageMaximumLevel) != (long)pair.Value)
                                         {
-                                            SPSite.Quota.StorageMaximumLevel = (long)pair.Value;
+                                            SPSite.Quota.StorageMaximumLevel = (long)pair.Value * 1024 * 1024;
                                         }
                                     }
                                     catch (Exception ex)
@@ -595,9 +595,9 @@ namespace Melretro.SharePoint.Provider
                                 case "Quota.StorageWarningLevel":
                                     try
                                     {
-                                        if (SPSite.Quota.StorageWarningLevel != (long)pair.Value)
+                                        if (MelretroMath.GetMB(SPSite.Quota.StorageWarningLevel) != (long)pair.Value)
                                         {
-                                            SPSite.Quota.StorageWarningLevel = (long)pair.Value;
+                                            SPSite.Quota.StorageWarningLevel = (long)pair.Value * 1024 * 1024;
                                         }
                                     }
                                     catch (Exception ex)
@@ -763,7 +763,7 @@ namespace Melretro.SharePoint.Provider
 
                         if (digestEnabled.HasValue)
                         {
-                            SPSite.WebApplication.FormDigestSettings.Enabled = true;
+                            SPSite.WebApplication.FormDigestSettings.Enabled = digestEnabled.Value;
                         }
                         //restore rootweb unsafe update setting
                         if (rootUnsafeEnabled.HasValue)

@@ -15,6 +15,7 @@ namespace Melretro.SharePoint.WebService
         private Guid _JobName;
         private string _StatusFile;
         private System.Security.Principal.WindowsIdentity _CurrentIdentity;
+        private string _Error;
 
         public SPExport Export
         {
@@ -44,6 +45,15 @@ namespace Melretro.SharePoint.WebService
         {
             get { return _CurrentIdentity; }
             set { _CurrentIdentity = value; }
+        }
+
+        /// <summary>
+        /// The exception text of a failed export; null while the export has not failed.
+        /// </summary>
+        public string Error
+        {
+            get { return _Error; }
+            set { _Error = value; }
         }
     }
 

@@ -166,7 +166,7 @@ namespace Melretro.SharePoint.WebService
                         {
                             if (us.LoginName == null)
                             {
-                                LoggingWs.LogInfo("Null login name found}", p.Name, us.LoginName);
+                                LoggingWs.LogInfo("Null login name found in group {0}", p.Name);
                             }
                             else if ( GroupsForUser.ContainsKey( us.LoginName ) )
                             {
@@ -1901,10 +1901,15 @@ namespace Melretro.SharePoint.WebService
         public string GetSharePointGroupMembers(string sSpGroupName, string sUrlOfSecuredObject, bool bExpandADGroups )
         {
             SpSecGroupMembers gm = new SpSecGroupMembers();
-            string sCacheKey = string.Format("Exploded.SPGroup.{0}", sSpGroupName);
+            string sCacheKey = string.Empty;
             try
             {
                 LoggingWs.LogIdentity("GetSharePointGroupMembers");
+                // the same key that SpGroupEnum caches under: {group name}.{site collection id}
+                using (SPSite site = new SPSite(sUrlOfSecuredObject))
+                {
+                    sCacheKey = string.Format("{0}.{1}", sSpGroupName, site.ID);
+                }
                 if (SpGroupEnum(sSpGroupName, ref gm, sUrlOfSecuredObject, bExpandADGroups ))
                 {
                     gm.Success = true;
@@ -2129,8 +2134,6 @@ namespace Melretro.SharePoint.WebService
                             string.Format("No SQL Server connection information could be returned because {0} is not a farm administrator.", sCurrentUserName);
                         _SharePointSQLServerInstanceCollection.ErrorFull = _SharePointSQLServerInstanceCollection.ErrorMessage;
                     }
-
-                    _SharePointSQLServerInstanceCollection.Success = true;
                 });
             }
             catch (Exception exc)
@@ -2237,8 +2240,6 @@ namespace Melretro.SharePoint.WebService
                             string.Format("No SharePoint database information could be returned because {0} is not a farm administrator.", sCurrentUserName);
                         sharePointDatabaseCollection.ErrorFull = sharePointDatabaseCollection.ErrorMessage;
                     }
-
-                    sharePointDatabaseCollection.Success = true;
                 });
             }
             catch (Exception exc)
@@ -2817,7 +2818,7 @@ namespace Melretro.SharePoint.WebService
 
 
                 // Upon completion, write the status file with the completion keyword.
-                if (newThread.ThreadState == System.Threading.ThreadState.Stopped)
+                if (newThread.ThreadState == System.Threading.ThreadState.Stopped && _ExportThreadContainer.Error == null)
                 {
                     int i = 0;
                     do
@@ -2830,7 +2831,8 @@ namespace Melretro.SharePoint.WebService
                 }
                 else
                 {
-                    WriteStatusFile(sStatusFile, newThread.ThreadState.ToString());
+                    // a failed export ends its thread too: keep the exception ExportRun reported
+                    WriteStatusFile(sStatusFile, _ExportThreadContainer.Error ?? newThread.ThreadState.ToString());
                 }
             }
             catch (Exception exc)
@@ -2874,6 +2876,7 @@ namespace Melretro.SharePoint.WebService
             catch (Exception exc)
             {
                 Trace.WriteLine(string.Format("Exception in ExportRun: {0}", exc.ToString() ));
+                _ExportThreadContainer.Error = exc.ToString();
                 WriteStatusFile(_ExportThreadContainer.StatusFile, exc.ToString());
             }
             finally
@@ -4123,7 +4126,7 @@ namespace Melretro.SharePoint.WebService
                 _SharePointAlert.ErrorMessage = exc.Message;
                 _SharePointAlert.ErrorFull = exc.ToString();
                 _SharePointAlert.Success = false;
-                LoggingWs.LogError("Error getting alert. Error: {1}", exc.ToString());
+                LoggingWs.LogError("Error getting alert. Error: {0}", exc.ToString());
             }
             return CollectionToXml(_SharePointAlert);
         }

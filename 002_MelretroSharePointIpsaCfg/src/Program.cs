@@ -1,0 +1,32 @@
+using System;
+using Melretro.SqlAdminToolset.Core;
+
+namespace Melretro.SharePoint.IpsaCfg
+{
+    static class Program
+    {
+        /// <summary>
+        /// The main entry point for the application.
+        /// </summary>
+        [STAThread]
+        static int Main(string[] args)
+        {
+            int result = 0;
+
+            result = ToolStartup.ToolMain(args, ProductConstants.productName,
+                ProductConstants.shortProductName, ProductConstants.productDescription,
+                ProductConstants.supportsCommandLine, InterfaceFactory);
+
+            return result;
+        }
+
+        /// <summary>
+        /// The callback that <see cref="ToolStartup.ToolMain" /> calls to create our "main class".
+        /// IpsaCfg has no main form, so both modes get the command-line handler.
+        /// </summary>
+        public static object InterfaceFactory(bool useGUI)
+        {
+            return new CommandLineHandler();
+        }
+    }
+}
