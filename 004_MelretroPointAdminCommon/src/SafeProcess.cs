@@ -21,6 +21,11 @@ namespace Melretro.PointAdmin.Common
                 try
                 {
                     ProcessStartInfo startInfo = new ProcessStartInfo(sCmd, sArgs);
+                    if (Environment.OSVersion.Platform == PlatformID.Unix && Uri.IsWellFormedUriString(sCmd, UriKind.Absolute))
+                    {
+                        // Mono's shell execute no longer hands a URL to the desktop's opener (mono/mono#19836)
+                        startInfo = new ProcessStartInfo("xdg-open", "\"" + sCmd + "\" " + sArgs);
+                    }
                     startInfo.UseShellExecute = true;
                     startInfo.WindowStyle = ProcessWindowStyle.Minimized;
 
