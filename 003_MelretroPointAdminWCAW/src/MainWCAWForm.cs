@@ -196,6 +196,8 @@ namespace Melretro.PointAdmin.WCAW
         private void ClearResults()
         {
             tvwObjects.Nodes.Clear();
+            // Mono keeps a selected node below the top level after Clear
+            tvwObjects.SelectedNode = null;
             // The results tree, worker results and both group and role lookups are cleared
             // together, so that icons are never computed against a previous run's data.
             workerThread.ClearResults();
@@ -813,6 +815,43 @@ namespace Melretro.PointAdmin.WCAW
             }
         }
 
+        /// <summary>
+        /// The user's effective permissions on an object with these role assignments (its own or
+        /// the ones it inherits), once EvaluateApplicabilityAndTotalPermissionsGranted has marked
+        /// those that apply: all permissions for a site collection administrator, else the total
+        /// of the role assignments that apply to the user. What the web application policies
+        /// grant is added, and what they deny is taken away, from an administrator too. A new
+        /// object each time, because the caller changes its Value.
+        /// </summary>
+        private SpSecBasePermissions GetEffectiveBasePermissions(SpSecRoleAssignments RA)
+        {
+            using (Logger.CallEnder ender = Log.InfoCall())
+            {
+                SpSecBasePermissions bp = new SpSecBasePermissions();
+
+                if (m_IsSiteCollAdmin)
+                {
+                    bp.Value = SpSecBasePermissions._FullMask;
+                }
+                else
+                {
+                    foreach (SpSecRoleAssignment ra in RA.RoleAssignments)
+                    {
+                        if (ra.AppliesToUser)
+                        {
+                            bp.Value |= (ulong)ra.TotalPermissions;
+                        }
+                    }
+                }
+
+                bp.Value |= (ulong)m_PolicyTotalGrantMask;
+                bp.Value &= ~(ulong)m_PolicyTotalDenyMask;
+
+                Log.InfoFormat("Effective permissions for {0} (site collection administrator: {1}) are {2}", RA.Title, m_IsSiteCollAdmin, bp.Value);
+                return bp;
+            }
+        }
+
         private void LoadWebAppPolicy()
         {
             using (Logger.CallEnder ender = Log.InfoCall())
@@ -830,8 +869,9 @@ namespace Melretro.PointAdmin.WCAW
                         if (spp.AppliesToUser)
                         {
                             // is this excluded for some reason?  currently, we exclude all but default 
+                            // and the policies for all zones
 
-                            if (spp.Zone == SpSecUrlZone.Default || spp.Zone == SpSecUrlZone.None)
+                            if (spp.Zone == SpSecUrlZone.Default || spp.Zone == SpSecUrlZone.AllZones)
                             {
                                 foreach (string sPolicyRole in spp.PolicyRoleBindings)
                                 {
@@ -1409,7 +1449,7 @@ namespace Melretro.PointAdmin.WCAW
                             dialog.workerThread = workerThread;
                             dialog.m_ParentForm = this;
                             dialog.m_PermUrl = SharePointUtility.GetPermUrlSelected(tvwObjects.SelectedNode as TreeNodeSpObject); 
-                            dialog.SetupDetails(raActual, tnSelected, raActual.Inherited);
+                            dialog.SetupDetails(raActual, tnSelected, bInherits);
                             this.Cursor = Cursors.Default; 
                             dialog.ShowDialog(this);
                         }
@@ -1441,7 +1481,7 @@ namespace Melretro.PointAdmin.WCAW
             {
                 try
                 {
-                    System.Diagnostics.Process.Start(sURL);
+                    SafeProcess.ProcessStartSafe(sURL, string.Empty, true);
                 }
                 catch (Exception ex)
                 {

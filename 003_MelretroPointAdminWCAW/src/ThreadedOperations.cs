@@ -878,7 +878,7 @@ namespace Melretro.PointAdmin.WCAW
             if (!Result.Success)
             {
                 sWarnMsg = sWarnMsg + string.Format("Failed to {0}.\r\n   {1}\r\n\r\n", sAction, Result.ErrorMessage);
-                Log.ErrorFormat(string.Format("Failed to {0}.\r\n   {1}", sAction, Result.ErrorFull));
+                Log.ErrorFormat("Failed to {0}.\r\n   {1}", sAction, Result.ErrorFull);
             }
         }
         #region Utility Thread Functions

@@ -42,7 +42,9 @@ namespace Melretro.PointAdmin.Common
         /// <summary>
         /// Reads the settings from &lt;ApplicationData&gt;/Melretro/&lt;sFileName&gt; (with bAllUsers,
         /// from the folder shared by all users), dropping the settings held so far; from then on
-        /// SaveSettingsFile writes there. A missing or unreadable file gives no settings.
+        /// SaveSettingsFile writes there. A user who has no such file gets a copy of the file of that
+        /// name beside the program, if there is one (a tool's default settings). A missing or
+        /// unreadable file gives no settings.
         /// </summary>
         public void InitializeSettingFileInAppDataFolder(string sFileName, bool bAllUsers)
         {
@@ -53,6 +55,12 @@ namespace Melretro.PointAdmin.Common
                 m_Settings = new Dictionary<string, string>(StringComparer.Ordinal);
                 try
                 {
+                    string sDefaultFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, sFileName);
+                    if (!File.Exists(m_sSettingsFile) && File.Exists(sDefaultFile))
+                    {
+                        Directory.CreateDirectory(Path.GetDirectoryName(m_sSettingsFile));
+                        File.Copy(sDefaultFile, m_sSettingsFile);
+                    }
                     if (File.Exists(m_sSettingsFile))
                     {
                         XmlDocument doc = new XmlDocument();

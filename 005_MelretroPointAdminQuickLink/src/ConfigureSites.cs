@@ -298,7 +298,7 @@ namespace Melretro.PointAdmin.QuickLink
                 MessageBoxButtons.YesNo, 
                 MessageBoxIcon.Question);
             if (dr == DialogResult.Yes)
-                tvw.Nodes.Remove(sn);
+                sn.Remove();
         }
         private void btnRename_Click(object sender, EventArgs e)
         {
@@ -411,7 +411,7 @@ namespace Melretro.PointAdmin.QuickLink
         }
         private void tvw_AfterLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
-            if (AddSite.IsValidText(e.Label))
+            if (!AddSite.IsValidText(e.Label))
                 e.CancelEdit = true;
         }
         #endregion

@@ -85,8 +85,11 @@ namespace Melretro.PointAdmin.QuickLink
             foreach (Link lnk in hits)
             {
 
-                ListViewItem lvi = new ListViewItem(txtType.Text);
-                lvi.SubItems.AddRange(new string[] { lnk.Caption, lnk.URL });
+                LinkListViewItem lvi = new LinkListViewItem();
+                lvi.Type = txtType.Text;
+                lvi.Command = lnk.Caption;
+                lvi.Url = lnk.URL;
+                lvi.SetLvItem();
                 lvw.Items.Add(lvi);
             }
 

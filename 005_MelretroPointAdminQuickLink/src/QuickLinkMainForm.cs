@@ -12,19 +12,10 @@ using System.Text.RegularExpressions;
 using Melretro.SqlAdminToolset.Core;
 using Melretro.PointAdmin.Common;
 using Melretro.PointAdmin.Core;
-using Melretro.PointAdmin.Core.ManageTools;
 using Melretro.PointAdmin.Common.Controls;
-using Melretro.PointAdmin.Common.XmlApps;
-using Melretro.PointAdmin.Common.Microsoft.SharePoint;
-using Melretro.PointAdmin.Common.DataAccess;
-using Melretro.PointAdmin.Common.ActiveDirectory;
 using Melretro.PointAdmin.Common.BaseForms;
 
-using DevComponents.AdvTree;
 using DevComponents.DotNetBar;
-using DevComponents.DotNetBar.Rendering;
-using DevComponents.DotNetBar.SuperGrid;
-using DevComponents.DotNetBar.TabStrip;
 
 namespace Melretro.PointAdmin.QuickLink
 {
@@ -121,6 +112,28 @@ namespace Melretro.PointAdmin.QuickLink
     			// Required for Windows Form Designer support
     			//
     			InitializeComponent();
+
+                menuFile.DropDownItems.Add("&Manage Links...", null, new EventHandler(menuFileManageLinks_Click));
+                menuFile.DropDownItems.Add("&Configure Sites...", null, new EventHandler(menuFileConfigureSites_Click));
+            }
+        }
+
+        private void menuFileManageLinks_Click(object sender, EventArgs e)
+        {
+            using (LoadUrls dlg = new LoadUrls())
+            {
+                dlg.ShowDialog(this);
+            }
+            // OK has saved the list: show it as it now stands (after Cancel it is the same).
+            LoadCommandsToMemory();
+            ApplyFilter();
+        }
+
+        private void menuFileConfigureSites_Click(object sender, EventArgs e)
+        {
+            using (ConfigureSites dlg = new ConfigureSites())
+            {
+                dlg.ShowDialog(this);
             }
         }
 
@@ -829,10 +842,9 @@ namespace Melretro.PointAdmin.QuickLink
                 {
                     if (wb != null)
                     {
-                        if (wb.Url != null)
-                        {
-                            txtURL.Text = wb.Url.AbsoluteUri;
-                        }
+                        // Until a page has loaded (under Mono, whose WebBrowser loads nothing, for
+                        // good) Url is null: the address is the one the tab was opened with.
+                        txtURL.Text = (wb.Url != null) ? wb.Url.AbsoluteUri : wb.OpenedUrl;
                     }
                 }
                 catch (Exception ex)
@@ -944,6 +956,7 @@ namespace Melretro.PointAdmin.QuickLink
 
                     wbNew.SiteTitle = baseSiteTitle;
                     wbNew.CommandCaption = sCommand;
+                    wbNew.OpenedUrl = URL;
                     wbNew.DocumentCompleted += new WebBrowserDocumentCompletedEventHandler(wbNew_DocumentCompleted);
                     // All browsers are docked to fill Panel2 as siblings of the list controls.
                     // Which one shows depends entirely on the Visible flags set when the selected

@@ -61,6 +61,27 @@ namespace Melretro.PointAdmin.QuickLink
 		public String SpVersion = string.Empty;
 		
 		/// <summary>
+		/// A LinkListViewItem with the same fields and cell texts. ListViewItem.Clone of Mono makes
+		/// a plain ListViewItem, which the callers' casts would refuse.
+		/// </summary>
+		public override object Clone()
+		{
+			LinkListViewItem lvi = new LinkListViewItem();
+			lvi.Type = Type;
+			lvi.Group = Group;
+			lvi.Command = Command;
+			lvi.Url = Url;
+			lvi.Description = Description;
+			lvi.SpVersion = SpVersion;
+			lvi.Text = Text;
+			for (int i = 1; i < SubItems.Count; i++)
+			{
+				lvi.SubItems.Add(SubItems[i].Text);
+			}
+			return lvi;
+		}
+		
+		/// <summary>
 		/// Only Text is set and no subitems are added, so the row shows just the command in the
 		/// first column.
 		/// </summary>
@@ -96,6 +117,10 @@ namespace Melretro.PointAdmin.QuickLink
 		public string SiteTitle = string.Empty;
 		public string CommandCaption = string.Empty;
 		public string StartUrl = string.Empty;
+		/// <summary>
+		/// The address the tab was opened with.
+		/// </summary>
+		public string OpenedUrl = string.Empty;
 		
 		public WebBrowserSpCommand()
 		{

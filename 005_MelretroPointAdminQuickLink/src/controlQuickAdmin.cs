@@ -330,7 +330,7 @@ namespace Melretro.PointAdmin.QuickLink
 
             // The item takes the list's font and colour. This is needed because the draw handlers
             // swap its font to underline it on hover.
-            lvi.Group = theGroup;
+            ((ListViewItem)lvi).Group = theGroup;
             lvi.Font = listViewEx_SearchResults.Font;
             lvi.ForeColor = listViewEx_SearchResults.ForeColor;
             // This must be false, or the grey colour set on the keywords subitem would be

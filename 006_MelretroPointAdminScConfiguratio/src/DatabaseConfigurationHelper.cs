@@ -3,7 +3,6 @@ using Melretro.PointAdmin.Common;
 using Melretro.PointAdmin.Common.Controls;
 using System.Data.SqlServerCe;
 using BBS.TracerX;
-using Melretro.SharePoint.Shared.Packets;
 using System.Windows.Forms;
 
 using MyTreeNode = System.Windows.Forms.TreeNode;

@@ -23,7 +23,9 @@ namespace DevComponents.DotNetBar
         BarBackground,
         BarBackground2,
         BarDockedBorder,
-        ItemText
+        ItemText,
+        ItemPressedBackground,
+        ItemPressedBackground2
     }
 
     /// <summary>
@@ -64,7 +66,9 @@ namespace DevComponents.DotNetBar
     /// </summary>
     public enum eButtonColor
     {
-        OrangeWithBackground
+        OrangeWithBackground,
+        Flat,
+        BlueWithBackground
     }
 
     /// <summary>
@@ -83,7 +87,21 @@ namespace DevComponents.DotNetBar
     {
         None,
         SingleLine,
-        RaisedInner
+        RaisedInner,
+        Etched
+    }
+
+    /// <summary>
+    /// Sides of a border, combined as flags.
+    /// </summary>
+    [System.Flags]
+    public enum eBorderSide
+    {
+        None = 0,
+        Left = 1,
+        Right = 2,
+        Top = 4,
+        Bottom = 8
     }
 
     /// <summary>

@@ -23,6 +23,11 @@ namespace DevComponents.DotNetBar
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         }
 
+        /// <summary>
+        /// Kept only: a label that does not size itself wraps its text anyway.
+        /// </summary>
+        public bool WordWrap { get; set; }
+
         public override string Text
         {
             get { return base.Text; }

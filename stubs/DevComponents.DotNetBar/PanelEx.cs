@@ -47,6 +47,7 @@ namespace DevComponents.DotNetBar
         public ItemStyleColor BorderColor { get { return m_BorderColor; } }
         public ItemStyleColor ForeColor { get { return m_ForeColor; } }
         public eBorderType Border { get; set; }
+        public eBorderSide BorderSide { get; set; }
         public int GradientAngle { get; set; }
 
         /// <summary>

@@ -128,7 +128,7 @@ namespace Microsoft.SharePoint
                 throw Fail(x, "Url must be server-relative, such as / or /sites/team");
             }
             site.Path = SiteData.PathOf(site.Path);
-            site.Id = Id(x, app.BaseUrl + site.Path);
+            site.Id = Id(x, "site:" + app.BaseUrl + site.Path);
             site.Home = new SPSite(site);
 
             foreach (XElement u in x.Elements("Users").Elements("User"))

@@ -31,5 +31,15 @@ namespace Melretro.PointAdmin.Tests
         {
             return Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Melretro", sShortProductName + "Settings.xml");
         }
+
+        /// <summary>
+        /// Writes a tool's settings file by hand, as the README describes it: the Setting elements.
+        /// </summary>
+        public static void WriteSettings(string sShortProductName, string sSettings)
+        {
+            string sFile = SettingsFile(sShortProductName);
+            Directory.CreateDirectory(Path.GetDirectoryName(sFile));
+            File.WriteAllText(sFile, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Settings>\n" + sSettings + "</Settings>\n");
+        }
     }
 }

@@ -14,6 +14,7 @@ using Melretro.PointAdmin.SpaceTrends;
 using Melretro.SqlAdminToolset.Core;
 using Xunit;
 using ZedGraph;
+using static Melretro.PointAdmin.Tests.FormDriver;
 
 namespace Melretro.PointAdmin.Tests
 {
@@ -279,9 +280,7 @@ namespace Melretro.PointAdmin.Tests
         /// </summary>
         private static void WriteSettings(string sSettings)
         {
-            string sFile = PrivateAppData.SettingsFile("SpaceTrends");
-            Directory.CreateDirectory(Path.GetDirectoryName(sFile));
-            File.WriteAllText(sFile, "<?xml version=\"1.0\" encoding=\"utf-8\"?>\n<Settings>\n" + sSettings + "</Settings>\n");
+            PrivateAppData.WriteSettings("SpaceTrends", sSettings);
         }
 
         private static XmlSettings ReadSettings()
@@ -308,85 +307,6 @@ namespace Melretro.PointAdmin.Tests
         }
 
         /// <summary>
-        /// Pumps the window messages until the condition holds; fails after the timeout.
-        /// </summary>
-        private static void Pump(Func<bool> bDone, int nTimeoutMs)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            while (!bDone())
-            {
-                Assert.True(sw.ElapsedMilliseconds < nTimeoutMs, "timed out");
-                Application.DoEvents();
-                System.Threading.Thread.Sleep(20);
-            }
-        }
-
-        /// <summary>
-        /// Pumps the window messages for a while.
-        /// </summary>
-        private static void Wait(int nMs)
-        {
-            Stopwatch sw = Stopwatch.StartNew();
-            Pump(() => sw.ElapsedMilliseconds >= nMs, nMs + 1000);
-        }
-
-        /// <summary>
-        /// Until the returned timer is disposed, each dialog that opens (a modal form, message boxes
-        /// included) is handed to the answer once it is shown.
-        /// </summary>
-        private static Timer AnswerDialogs(Action<Form> answer)
-        {
-            HashSet<Form> answered = new HashSet<Form>();
-            Timer timer = new Timer();
-            timer.Interval = 200;
-            timer.Tick += delegate
-            {
-                foreach (Form dlg in Application.OpenForms.Cast<Form>().Where(f => f.Modal && f.Visible && !answered.Contains(f)).ToList())
-                {
-                    answered.Add(dlg);
-                    answer(dlg);
-                }
-            };
-            timer.Start();
-            return timer;
-        }
-
-        private static void Click(Control dlg, string sButtonText)
-        {
-            Button btn = AllControls(dlg).OfType<Button>().First(b => b.Text.Replace("&", "") == sButtonText);
-            btn.PerformClick();
-        }
-
-        private static IEnumerable<Control> AllControls(Control parent)
-        {
-            foreach (Control c in parent.Controls)
-            {
-                yield return c;
-                foreach (Control child in AllControls(c))
-                {
-                    yield return child;
-                }
-            }
-        }
-
-        private static TreeNodeSpObject FindNode(TreeNodeCollection nodes, string sText)
-        {
-            foreach (TreeNodeSpObject tn in nodes)
-            {
-                if (tn.Text == sText)
-                {
-                    return tn;
-                }
-                TreeNodeSpObject tnFound = FindNode(tn.Nodes, sText);
-                if (tnFound != null)
-                {
-                    return tnFound;
-                }
-            }
-            return null;
-        }
-
-        /// <summary>
         /// The sizes (MB) of the chart's points, oldest first.
         /// </summary>
         private static double[] ChartValues(Main_Form form)
@@ -398,19 +318,6 @@ namespace Melretro.PointAdmin.Tests
             }
             IPointList points = pane.CurveList[0].Points;
             return Enumerable.Range(0, points.Count).Select(i => points[i].Y).ToArray();
-        }
-
-        private static T Field<T>(object o, string sName)
-        {
-            for (Type t = o.GetType(); t != null; t = t.BaseType)
-            {
-                FieldInfo fi = t.GetField(sName, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-                if (fi != null)
-                {
-                    return (T)fi.GetValue(o);
-                }
-            }
-            throw new MissingFieldException(o.GetType().Name, sName);
         }
 
         #endregion

@@ -22,6 +22,15 @@ namespace Melretro.PointAdmin.Common.Controls
 
         }
 
+        /// <summary>
+        /// A property of a configuration template: its name as shown, its key in a snapshot, its
+        /// category and its type; no value yet.
+        /// </summary>
+        public CompareProperty(string displayName, string internalName, string category, EnumPropType propType)
+            : this(displayName, internalName, category, propType, null, null)
+        {
+        }
+
         public CompareProperty(string displayName, string internalName, string category, EnumPropType propType, List<object> possibleValues, object propValue)
         {
             PropDisplayName = displayName;

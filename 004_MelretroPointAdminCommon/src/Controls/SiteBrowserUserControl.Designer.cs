@@ -35,7 +35,7 @@ namespace Melretro.PointAdmin.Common.Controls
             this.tvwObjects.BeforeExpand += new System.Windows.Forms.TreeViewCancelEventHandler(this.tvwObjects_BeforeExpand);
             this.tvwObjects.AfterSelect += new System.Windows.Forms.TreeViewEventHandler(this.tvwObjects_AfterSelect);
             this.tvwObjects.AfterCheck += new System.Windows.Forms.TreeViewEventHandler(this.tvwObjects_AfterCheck);
-            this.tvwObjects.NodeMouseClick += new System.Windows.Forms.TreeNodeMouseClickEventHandler(this.tvwObjects_NodeMouseClick);
+            this.tvwObjects.MouseDown += new System.Windows.Forms.MouseEventHandler(this.tvwObjects_MouseDown);
             // 
             // imgList
             // 

@@ -385,13 +385,15 @@ namespace Melretro.PointAdmin.Common.Controls
         }
 
         /// <summary>
-        /// A right click selects the node first, so a context menu acts on the node clicked.
+        /// A right click selects the node first, so a context menu acts on the node clicked. It is
+        /// done on the press: Mono opens the menu before it reports the node click.
         /// </summary>
-        private void tvwObjects_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
+        private void tvwObjects_MouseDown(object sender, MouseEventArgs e)
         {
-            if (e.Button == MouseButtons.Right)
+            TreeNode tn = tvwObjects.GetNodeAt(e.Location);
+            if (e.Button == MouseButtons.Right && tn != null)
             {
-                tvwObjects.SelectedNode = e.Node;
+                tvwObjects.SelectedNode = tn;
             }
         }
 

@@ -6,7 +6,8 @@ using System.Windows.Forms;
 namespace DevComponents.DotNetBar.Controls
 {
     /// <summary>
-    /// A progress bar; a Marquee one runs on while the end of the work is unknown.
+    /// A progress bar; a Marquee one runs on while the end of the work is unknown. Its Text and
+    /// TextVisible are kept but not drawn.
     /// </summary>
     public class ProgressBarX : ProgressBar
     {
@@ -14,6 +15,8 @@ namespace DevComponents.DotNetBar.Controls
         {
             SetStyle(ControlStyles.SupportsTransparentBackColor, true);
         }
+
+        public bool TextVisible { get; set; }
 
         public eProgressItemType ProgressType
         {

@@ -1,0 +1,48 @@
+namespace Melretro.PointAdmin.QuickLink
+{
+    using System;
+    using System.Windows.Forms;
+    using Melretro.SqlAdminToolset.Core;
+
+
+	// GUI mode:          QuickLink.exe
+
+	static class Program
+	{
+        // this gets set to the main form's reference, shortly after it is opened. It is typed:
+        // LoadUrls reads the links through TheForm.LoadAllLinks.
+		public static QuickLinkMainForm TheForm;
+
+		[STAThread]
+        private static int Main(string[] args)
+        {
+            // ToolStartup decides between GUI and command-line mode and calls InterfaceFactory
+            // back; its result becomes the process exit code.
+            return ToolStartup.ToolMain(args, ProductConstants.productName, ProductConstants.shortProductName,
+                ProductConstants.productDescription, ProductConstants.supportsCommandLine,
+                new InterfaceFactoryDelegate(InterfaceFactory));
+        }
+
+        public static object InterfaceFactory(bool useGUI)
+        {
+            object result = null;
+
+            if ( useGUI )
+            {
+				// Visual styles and text rendering must be set before the first form is created.
+				System.Windows.Forms.Application.EnableVisualStyles();
+				System.Windows.Forms.Application.SetCompatibleTextRenderingDefault(false);
+                TheForm = new QuickLinkMainForm();
+                result = TheForm;
+            }
+            else
+            {
+                result = new CommandLineHandler();
+            }
+
+            return result;
+        }
+
+	} // end of class Program
+
+} // end of namespace Melretro.PointAdmin.QuickLink
