@@ -333,7 +333,7 @@ namespace Melretro.PointAdmin.QuickLink
                 }
                 else
                 {
-                    if (SiteNode.IsRootNode(sn) == false && e.Node.Parent != null && SiteNode.IsRootNode(sn.Parent as SiteNode) == false)
+                    if (SiteNode.IsRootNode(sn) == false)
                         b = false;
                 }
             }

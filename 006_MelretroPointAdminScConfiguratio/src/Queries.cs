@@ -231,7 +231,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                             cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SnapshotID", DbType.Int32, nSnapshotID));
                             cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SSPropname", DbType.String, cp.PropInternalName));
                             cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SSValue", SSDbType, GetStringForValue(SSDbType, cp)));
-                            cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SSType", SSDbType, cp.PropType));
+                            cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SSType", DbType.Int32, (int)cp.PropType));
                             Log.InfoFormat("About to update property {0}", cp.PropInternalName);
                             MelretroSqlCeSupport.ExecuteNonQuery(cmd, out nRowsAffected);
                         }

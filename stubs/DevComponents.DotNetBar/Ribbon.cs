@@ -110,7 +110,8 @@ namespace DevComponents.DotNetBar
             m_Button.FlatStyle = FlatStyle.Flat;
             m_Button.FlatAppearance.BorderSize = 0;
             m_Button.TextImageRelation = TextImageRelation.ImageAboveText;
-            m_Button.Size = new Size(64, 60);
+            m_Button.AutoSize = true;
+            m_Button.MinimumSize = new Size(48, 60);
             m_Button.Click += delegate(object sender, EventArgs e)
             {
                 if (Click != null)
@@ -243,7 +244,6 @@ namespace DevComponents.DotNetBar
     public class RibbonBar : Control
     {
         private readonly SubItemsCollection m_Items;
-        private int m_nNextLeft = 3;
 
         public RibbonBar()
         {
@@ -265,9 +265,21 @@ namespace DevComponents.DotNetBar
         {
             if (item.HostControl != null)
             {
-                item.HostControl.Location = new Point(m_nNextLeft, 2);
-                m_nNextLeft += item.HostControl.Width + 2;
                 Controls.Add(item.HostControl);
+            }
+        }
+
+        protected override void OnLayout(LayoutEventArgs levent)
+        {
+            base.OnLayout(levent);
+            int x = 3;
+            foreach (BaseItem item in m_Items)
+            {
+                if (item.HostControl != null)
+                {
+                    item.HostControl.Location = new Point(x, 2);
+                    x += item.HostControl.Width + 2;
+                }
             }
         }
 

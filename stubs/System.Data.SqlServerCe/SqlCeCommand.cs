@@ -3,6 +3,7 @@
 
 using System;
 using System.Data;
+using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
 
 namespace System.Data.SqlServerCe
@@ -151,6 +152,12 @@ namespace System.Data.SqlServerCe
         }
 
         /// <summary>
+        /// SQL CE's identity column "int IDENTITY(1,1) PRIMARY KEY", which the text is given as SQLite's
+        /// INTEGER PRIMARY KEY AUTOINCREMENT.
+        /// </summary>
+        private static readonly Regex s_Identity = new Regex(@"\bint\s+IDENTITY\s*\(\s*1\s*,\s*1\s*\)\s+PRIMARY\s+KEY\b", RegexOptions.IgnoreCase);
+
+        /// <summary>
         /// Builds the SQLite command for one run, with every parameter's value converted to its DbType.
         /// </summary>
         private SqliteCommand CreateSqliteCommand()
@@ -165,7 +172,7 @@ namespace System.Data.SqlServerCe
             }
 
             SqliteCommand command = m_Connection.SqliteConnection.CreateCommand();
-            command.CommandText = m_sCommandText;
+            command.CommandText = s_Identity.Replace(m_sCommandText, "INTEGER PRIMARY KEY AUTOINCREMENT");
             foreach (SqlCeParameter parameter in m_Parameters)
             {
                 if (parameter.Direction != ParameterDirection.Input)

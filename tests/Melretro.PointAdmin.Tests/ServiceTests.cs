@@ -81,7 +81,7 @@ namespace Melretro.PointAdmin.Tests
 
             // the bag goes back as it came, but for the description
             props.PropertyBag["RootWeb.Description"] = "Changed by a test";
-            string sXml = Serialize(props);
+            string sXml = SharePointHost.Serialize(props);
             PropertiesUpdateResult result = SharePointHost.Read<PropertiesUpdateResult>(m_Host.TestClient().UpdateSiteCollectionProperties(sXml));
             Assert.True(result.Success, result.ErrorFull);
 
@@ -209,14 +209,6 @@ namespace Melretro.PointAdmin.Tests
             SharePointAlert alert = SharePointHost.Read<SharePointAlert>(m_Host.TestClient().GetAlert(Guid.NewGuid(), sUnknown));
             Assert.False(alert.Success);
             Assert.Contains("could not be found", alert.ErrorMessage);
-        }
-
-        private static string Serialize(object o)
-        {
-            // as the service writes its XML: UTF-8 bytes
-            System.IO.MemoryStream m = new System.IO.MemoryStream();
-            new System.Xml.Serialization.XmlSerializer(o.GetType()).Serialize(new System.Xml.XmlTextWriter(m, System.Text.Encoding.UTF8), o);
-            return System.Text.Encoding.UTF8.GetString(m.ToArray());
         }
     }
 }

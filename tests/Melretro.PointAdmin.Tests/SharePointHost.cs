@@ -88,6 +88,16 @@ namespace Melretro.PointAdmin.Tests
             Assert.True(Melretro.PointAdmin.Common.IpsaRelated.DeserializeObject<T>(sXml, out result), sXml);
             return result;
         }
+
+        /// <summary>
+        /// The object as XML for the IPSA, as the service writes its own: UTF-8 bytes.
+        /// </summary>
+        public static string Serialize(object o)
+        {
+            System.IO.MemoryStream m = new System.IO.MemoryStream();
+            new System.Xml.Serialization.XmlSerializer(o.GetType()).Serialize(new System.Xml.XmlTextWriter(m, System.Text.Encoding.UTF8), o);
+            return System.Text.Encoding.UTF8.GetString(m.ToArray());
+        }
     }
 
     [CollectionDefinition("SharePoint host")]

@@ -241,8 +241,10 @@ namespace Melretro.PointAdmin.Common.Controls
                         AllSnapshots.AddSnapshot(snap);
                     }
                 }
-                RefreshComparison();
+                // The tab comes to the front first: Mono's list view loses its column headers when
+                // they are built anew while it is hidden.
                 SelectedTabIndexMelretro = 1;
+                RefreshComparison();
             }
         }
 
