@@ -1140,9 +1140,9 @@ namespace Melretro.SharePoint.IpsaCfg
                         Process proc = new Process();
                         proc.EnableRaisingEvents = false;
                         proc.StartInfo.FileName = sASPnetRegIIS;
-                        // The virtual directory name is appended to the site's metabase path. For
-                        // example, site 3 with "svc" gives "-s /W3SVC/3/svc".
-                        proc.StartInfo.Arguments = @"-s /W3SVC/" + ipsaConfigurationData.WebSite.SiteId.ToString() + @"/" + ipsaConfigurationData.VirtualDirectory;
+                        // The virtual directory name is appended to the site's Root node, where it
+                        // was created. For example, site 3 with "svc" gives "-s /W3SVC/3/Root/svc".
+                        proc.StartInfo.Arguments = @"-s /W3SVC/" + ipsaConfigurationData.WebSite.SiteId.ToString() + @"/Root/" + ipsaConfigurationData.VirtualDirectory;
                         Log.InfoFormat("args are {0}", proc.StartInfo.Arguments);
                         proc.StartInfo.WindowStyle = ProcessWindowStyle.Minimized;
 
@@ -1176,12 +1176,14 @@ namespace Melretro.SharePoint.IpsaCfg
 
                     try
                     {
-                        Socket IP4socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-                        IP4socket.Connect(ip4Address, port);
-                        // A completed connection means something is listening, so the port counts
-                        // as taken.
-                        bAssigned = IP4socket.Connected;
-                        IP4socket.Close();
+                        using (Socket IP4socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+                        {
+                            IP4socket.Connect(ip4Address, port);
+                            // A completed connection means something is listening, so the port
+                            // counts as taken.
+                            bAssigned = IP4socket.Connected;
+                            IP4socket.Close();
+                        }
                     }
                     catch (SocketException SockEx)
                     {
@@ -1210,10 +1212,12 @@ namespace Melretro.SharePoint.IpsaCfg
                     {
                         try
                         {
-                            Socket IP6socket = new Socket(AddressFamily.InterNetworkV6, SocketType.Stream, ProtocolType.Tcp);
-                            IP6socket.Connect(ip4Address, port);
-                            bAssigned = IP6socket.Connected;
-                            IP6socket.Close();
+                            using (Socket IP6socket = new Socket(AddressFamily.InterNetworkV6, SocketType.Stream, ProtocolType.Tcp))
+                            {
+                                IP6socket.Connect(ip4Address, port);
+                                bAssigned = IP6socket.Connected;
+                                IP6socket.Close();
+                            }
                         }
                         catch (SocketException SockEx)
                         {

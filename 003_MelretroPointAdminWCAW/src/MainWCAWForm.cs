@@ -198,6 +198,7 @@ namespace Melretro.PointAdmin.WCAW
             tvwObjects.Nodes.Clear();
             // Mono keeps a selected node below the top level after Clear
             tvwObjects.SelectedNode = null;
+            btnDetails.Enabled = btnEditSecurity.Enabled = false;
             // The results tree, worker results and both group and role lookups are cleared
             // together, so that icons are never computed against a previous run's data.
             workerThread.ClearResults();
@@ -1007,9 +1008,9 @@ namespace Melretro.PointAdmin.WCAW
 
         private void siteBrowser_TreeviewAfterChecked(object sender, System.Windows.Forms.TreeViewEventArgs e)
         {
-            // This is off while Deselect All runs. Otherwise, unchecking would fire this handler
-            // and re-check the parents it is clearing.
-            if (!m_bAutoChecking)
+            // This is off while Deselect All runs. Unchecking a node leaves its ancestors as they
+            // are.
+            if (!m_bAutoChecking || !e.Node.Checked)
             {
                 return; 
             }

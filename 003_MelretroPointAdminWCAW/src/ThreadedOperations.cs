@@ -716,12 +716,9 @@ namespace Melretro.PointAdmin.WCAW
                                 Abort = true;
                                 sMessage += "This tool requires site collection administrator authority to perform security analysis.";
                             }
-                        }
 
-                        // If deserialization failed, the out parameter may not be a usable object,
-                        // and this line can throw into the catch, which would skip the warning and
-                        // CommonInfoDoneThreadSafe.
-                        Log.InfoFormat("Retrieved {0} Site Collection Administrators", ResultsSiteAdmins.SiteCollAdmins.Count.ToString());
+                            Log.InfoFormat("Retrieved {0} Site Collection Administrators", ResultsSiteAdmins.SiteCollAdmins.Count.ToString());
+                        }
                     }
                     #endregion
 

@@ -21,7 +21,8 @@ namespace Melretro.PointAdmin.Common
 
       /// <summary>
       /// Returns true only when the file was newly created and the script ran. An existing file
-      /// gives false. Script errors are logged by the runner and do not change the result.
+      /// gives false. A script error gives false too and removes the new file, so that the next
+      /// call runs the script again.
       /// </summary>
       public static bool EnsureDatabaseExists(String sDbFilePath, String sDbScript)
       {
@@ -47,6 +48,8 @@ namespace Melretro.PointAdmin.Common
                   Log.Info("Finished ensuring database exists.");
                } catch (Exception ex) {
                   Log.WarnFormat("Exception in EnsureDatabaseExists exec table create: {0}", ex.ToString());
+                  Connection.Close();
+                  File.Delete(sDbFilePath);
                } finally {
                   if (Connection.State != ConnectionState.Closed)
                      Connection.Close();
@@ -75,6 +78,7 @@ namespace Melretro.PointAdmin.Common
             Log.WarnFormat("Exception occurred in DatabaseExecuteScriptFile:\r\n\r\n {1}\r\n\r\n{0}",
                            sDbScript,
                            ex.ToString());
+            throw;
          }
       }
 
@@ -98,6 +102,7 @@ namespace Melretro.PointAdmin.Common
 
                engine = new SqlCeEngine(Connection.ConnectionString);
                engine.CreateDatabase();
+               engine.Dispose();
                Connection.Open();
                bSuccess = true;
 

@@ -29,9 +29,11 @@ namespace Melretro.PointAdmin.Common
                     startInfo.UseShellExecute = true;
                     startInfo.WindowStyle = ProcessWindowStyle.Minimized;
 
-                    Process p = new Process();
-                    p.StartInfo = startInfo;
-                    p.Start();
+                    using (Process p = new Process())
+                    {
+                        p.StartInfo = startInfo;
+                        p.Start();
+                    }
                 }
                 catch (Exception ex)
                 {
@@ -68,9 +70,9 @@ namespace Melretro.PointAdmin.Common
                         string shortOutPutFile = Path.GetFileName(outputFile);
                         runFile = Path.GetTempFileName();
                         // Path.GetTempFileName creates an empty .tmp file. Only its base name is
-                        // reused here for the .cmd script, so that .tmp file is left behind and
-                        // never deleted.
+                        // reused here for the .cmd script, so that .tmp file is deleted.
                         string shortRunFileName = Path.GetFileNameWithoutExtension(runFile) + ".cmd";
+                        Paths.SafeDeleteFile(runFile);
                         runFile = Path.Combine(Path.GetDirectoryName(runFile), shortRunFileName);
                         // The output file is named without its directory, so the redirect only
                         // resolves because the working directory is set to the temp path below.
@@ -135,6 +137,7 @@ namespace Melretro.PointAdmin.Common
                             Log.Info("The process has not exited yet.");
 
                         }
+                        p.Dispose();
                     }
                     catch (Exception ex)
                     {

@@ -53,6 +53,10 @@ namespace Melretro.PointAdmin.QuickLink
             {
                 Trace.WriteLine(we.ToString());
             }
+            finally
+            {
+                client.Dispose();
+            }
 
 
             return _retval;
@@ -65,13 +69,15 @@ namespace Melretro.PointAdmin.QuickLink
             if (!GetWebPage(txtURLPage.Text, string.Empty, string.Empty, string.Empty, out html))
             {
                 // try again with credentials
-                Melretro.PointAdmin.Common.GetCredentials form = new Common.GetCredentials();
-                form.ShowDialog();
-
-                if (!GetWebPage(txtURLPage.Text, form.txtUser.Text, form.txtDomain.Text, form.txtPassword.Text, out html))
+                using (Melretro.PointAdmin.Common.GetCredentials form = new Common.GetCredentials())
                 {
-                    MessageBox.Show("Unable to get web page");
-                    return;
+                    form.ShowDialog();
+
+                    if (!GetWebPage(txtURLPage.Text, form.txtUser.Text, form.txtDomain.Text, form.txtPassword.Text, out html))
+                    {
+                        MessageBox.Show("Unable to get web page");
+                        return;
+                    }
                 }
             }
 
@@ -79,7 +85,8 @@ namespace Melretro.PointAdmin.QuickLink
 
             string[] tokens = System.Text.RegularExpressions.Regex.Split(txtURLPage.Text, "/");
             string host = tokens[2];
-            string site = tokens[3];
+            // a page address of scheme and host only names no site
+            string site = (tokens.Length > 3) ? tokens[3] : string.Empty;
 
             List<Link> hits = GetHrefs(html, site);
             foreach (Link lnk in hits)
@@ -161,10 +168,11 @@ namespace Melretro.PointAdmin.QuickLink
                                             string val = content;
                                             if (chkRequireSite.Checked)
                                             {
-                                                // Cuts sSite.Length + 1 characters:
-                                                // "/Docs/_layouts/user.aspx" with site "Docs"
-                                                // becomes "/_layouts/user.aspx".
-                                                val = content.Substring(sSite.Length + 1);
+                                                // Cuts up to the end of the site segment:
+                                                // "/Docs/_layouts/user.aspx" or
+                                                // "http://host/Docs/_layouts/user.aspx" with site
+                                                // "Docs" becomes "/_layouts/user.aspx".
+                                                val = content.Substring(content.IndexOf("/" + sSite + "/") + sSite.Length + 1);
                                             }
                                             retVal.Add(new Link(val, anchor));
                                         }

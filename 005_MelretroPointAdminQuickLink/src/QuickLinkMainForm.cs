@@ -1013,10 +1013,12 @@ namespace Melretro.PointAdmin.QuickLink
                 if (wb != null)
                 {
                     // The browser control is taken out of Panel2 before the tab is removed, so it
-                    // no longer covers the other browsers.
+                    // no longer covers the other browsers, and is released.
                     splitContainer1.Panel2.Controls.Remove((Control)wb);
+                    wb.Dispose();
                 }
 
+                m_TabItems.Remove(closingTab);
                 tabMain.Tabs.Remove(closingTab);
             }
         }

@@ -553,7 +553,10 @@ namespace Melretro.PointAdmin.ScConfiguration
         {
             if (null != this._ProgressDialog)
             {
-               _ProgressDialog.ShowDialog();
+               ToolProgressBarDialog dialog = _ProgressDialog;
+               dialog.ShowDialog();
+               // ProgressBar_Close has closed the dialog and let go of it
+               dialog.Dispose();
             }
         }
 
@@ -852,8 +855,7 @@ namespace Melretro.PointAdmin.ScConfiguration
              try
                 {
                // A null or non-list argument makes the foreach throw, which ends up in the catch
-               // below. In that case WorkerThreadDone is never posted and the modal progress
-               // dialog stays open.
+               // below. That still posts WorkerThreadDone, so the modal progress dialog closes.
                List<TreeNodeSpObject> nodesToConfigure = parm as List<TreeNodeSpObject>;
 
                 List<Snapshot> snaps = new List<Snapshot>();
@@ -913,13 +915,17 @@ namespace Melretro.PointAdmin.ScConfiguration
                 }
                 
                // Refreshes cached single-view results for site collections that were just
-               // re-gathered, so selecting one in the tree shows the new data.
-               foreach(Snapshot snap in snaps ){
+               // re-gathered, so selecting one in the tree shows the new data. The cache belongs to
+               // the UI thread, so it is changed there.
+               this.Invoke(new MethodInvoker(delegate
+               {
+                   foreach(Snapshot snap in snaps ){
 
-                   if(compareControl.SavedSnapshots.ContainsKey(snap.UniqueId)){
-                       compareControl.SavedSnapshots[snap.UniqueId] = snap;
+                       if(compareControl.SavedSnapshots.ContainsKey(snap.UniqueId)){
+                           compareControl.SavedSnapshots[snap.UniqueId] = snap;
+                       }
                    }
-               }
+               }));
                 Log.Info( "About to invoke WorkerThreadDone");
                 // The dialog is closed before the comparison is shown. Both are posted in order to
                 // the UI thread's queue.
@@ -930,6 +936,7 @@ namespace Melretro.PointAdmin.ScConfiguration
             catch (Exception ex)
             {
                 Log.ErrorFormat("Exception occurred GetSiteCollectionMultipleShowComparison: {0}", ex);
+                this.BeginInvoke(new CompareControl.WorkerThreadDoneDelegate(this.WorkerThreadDone));
             }
         }
 
@@ -1318,6 +1325,10 @@ namespace Melretro.PointAdmin.ScConfiguration
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            if (disposing && (this.m_Queries.Connection != null))
+            {
+                this.m_Queries.Connection.Dispose();
             }
             base.Dispose(disposing);
         }

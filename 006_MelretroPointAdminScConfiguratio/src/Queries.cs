@@ -53,12 +53,14 @@ namespace Melretro.PointAdmin.ScConfiguration
                         reader = MelretroSqlCeSupport.ExecuteReader(cmd);
                         reader.Read();
                         nFarmID = reader.GetInt32(reader.GetOrdinal("FarmID"));
+                        reader.Close();
                     }
                 }
                 else
                 {
                     string sTitleFromDb = reader.GetString(reader.GetOrdinal("FarmTitle"));
                     nFarmID = reader.GetInt32(reader.GetOrdinal("FarmID"));
+                    reader.Close();
                     Log.InfoFormat("Farm ID is {0} for {1} - {2} - {3}", nFarmID, sFarmGUID, sTitle, sTitleFromDb);
                     // An empty incoming title never overwrites a stored one, so callers without a
                     // title keep the existing name.
@@ -68,7 +70,8 @@ namespace Melretro.PointAdmin.ScConfiguration
                         cmd = new SqlCeCommand("UPDATE Farms SET FarmTitle = @FarmTitle WHERE FarmGUID = @FarmGUID", Connection);
                         cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@FarmGUID", DbType.String, sFarmGUID));
                         cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@FarmTitle", DbType.String, sTitle));
-                        reader = MelretroSqlCeSupport.ExecuteReader(cmd);
+                        int nRowsAffected = 0;
+                        MelretroSqlCeSupport.ExecuteNonQuery(cmd, out nRowsAffected);
                     }
                 }
             }
@@ -123,6 +126,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                         reader = MelretroSqlCeSupport.ExecuteReader(cmd);
                         reader.Read();
                         nSiteId = reader.GetInt32(reader.GetOrdinal("SiteCollID"));
+                        reader.Close();
                     }
                 }
                 else
@@ -130,6 +134,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                     string sTitleFromDb = reader.GetString(reader.GetOrdinal("Title"));
                     string sUrlFromDb = reader.GetString(reader.GetOrdinal("Url"));
                     nSiteId = reader.GetInt32(reader.GetOrdinal("SiteCollID"));
+                    reader.Close();
                     Log.InfoFormat("Site Coll ID is {0} for {1} - {2} - {3}", nSiteId, sSiteCollGUID, sTitle, sTitleFromDb);
                     // Unlike farms, an empty title or URL does replace the stored value here.
                     if (sTitle != sTitleFromDb || sUrlFromDb != sUrl)
@@ -139,7 +144,8 @@ namespace Melretro.PointAdmin.ScConfiguration
                         cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SiteCollGUID", DbType.String, sSiteCollGUID));
                         cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@Title", DbType.String, sTitle));
                         cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@Url", DbType.String, sUrl));
-                        reader = MelretroSqlCeSupport.ExecuteReader(cmd);
+                        int nRowsAffected = 0;
+                        MelretroSqlCeSupport.ExecuteNonQuery(cmd, out nRowsAffected);
                     }
                 }
             }
@@ -184,9 +190,11 @@ namespace Melretro.PointAdmin.ScConfiguration
 
                 if (reader.Read() == true)
                 {
+                    reader.Close();
                     Log.Info("Snapshot already saved to database, not doing anything");
                     return;
                 }
+                reader.Close();
 
                 // INSERT 
                 cmd = new SqlCeCommand("INSERT INTO Snapshots (SiteCollID,SnapshotDate) VALUES (@SiteCollID,@SnapDate)", Connection);

@@ -41,7 +41,7 @@ namespace Melretro.PointAdmin.SiteMonitor
 
                 SpCopy.Copy copy = new SpCopy.Copy();
                 copy.Url = "http://spserver.example/_vti_bin/Copy.asmx";
-                copy.Credentials = System.Net.CredentialCache.DefaultCredentials;
+                copy.Credentials = GetCredentials(copy.Url);
                 
                 copy.CopyIntoItems(" ", sDestinations, fields, fileBuffer, out pResults);
                 if (pResults.Length == 1)
@@ -136,16 +136,18 @@ namespace Melretro.PointAdmin.SiteMonitor
                 // processed version of it.
                 rq.Headers.Add("Translate", "F");
 
-                HttpWebResponse rp = (HttpWebResponse)rq.GetResponse();
-                // Both 200 and 204 mean the file was removed. Error statuses make GetResponse
-                // throw, so they end up in the catch block.
-                if (rp.StatusCode == HttpStatusCode.OK || rp.StatusCode == HttpStatusCode.NoContent)
+                using (HttpWebResponse rp = (HttpWebResponse)rq.GetResponse())
                 {
-                    Trace.WriteLine("Deleted file " + sSpTargetFile);
-                    return true;
+                    // Both 200 and 204 mean the file was removed. Error statuses make GetResponse
+                    // throw, so they end up in the catch block.
+                    if (rp.StatusCode == HttpStatusCode.OK || rp.StatusCode == HttpStatusCode.NoContent)
+                    {
+                        Trace.WriteLine("Deleted file " + sSpTargetFile);
+                        return true;
+                    }
+                    Trace.WriteLine("Failed delete");
+                    sErrorMsg = string.Format("{0} - {1}",rp.StatusCode, rp.StatusDescription);
                 }
-                Trace.WriteLine("Failed delete");
-                sErrorMsg = string.Format("{0} - {1}",rp.StatusCode, rp.StatusDescription);
             }
             catch (Exception e)
             {

@@ -93,6 +93,9 @@ namespace Microsoft.SharePoint
             return user;
         }
 
+        /// <summary>Changes are made on the in-memory farm's web itself; there is nothing to commit.</summary>
+        public void Update() { }
+
         /// <summary>The web stays in the in-memory farm; there is nothing to release.</summary>
         public void Dispose() { }
     }

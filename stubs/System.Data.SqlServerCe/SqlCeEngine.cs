@@ -10,7 +10,7 @@ namespace System.Data.SqlServerCe
     /// <summary>
     /// Creates the database file named by a connection string.
     /// </summary>
-    public sealed class SqlCeEngine
+    public sealed class SqlCeEngine : IDisposable
     {
         private readonly string m_sConnectionString;
 
@@ -35,6 +35,13 @@ namespace System.Data.SqlServerCe
                 throw new DirectoryNotFoundException("The folder of the database file does not exist: " + sFolder);
             }
             SqliteConnection.CreateFile(sPath);
+        }
+
+        /// <summary>
+        /// Holds nothing open.
+        /// </summary>
+        public void Dispose()
+        {
         }
     }
 }

@@ -20,6 +20,9 @@ namespace Melretro.PointAdmin.Tests
             try
             {
                 string sScript = "CREATE TABLE Farms (FarmID INTEGER PRIMARY KEY AUTOINCREMENT, FarmTitle NVARCHAR(200), Flag BIT)\r\nGO\r\n";
+                // a script that fails leaves no half-built file behind
+                Assert.False(MelretroSqlCeSupport.EnsureDatabaseExists(sDb, sScript + "CREATE TABLE Farms (FarmID INTEGER)\r\nGO\r\n"));
+                Assert.False(File.Exists(sDb));
                 Assert.True(MelretroSqlCeSupport.EnsureDatabaseExists(sDb, sScript));
                 Assert.False(MelretroSqlCeSupport.EnsureDatabaseExists(sDb, sScript));
 

@@ -118,6 +118,25 @@ namespace Melretro.PointAdmin.Tests
         }
 
         [Fact]
+        public void AnUnreadableSiteAdministratorsAnswerEndsTheRunWithItsWarning()
+        {
+            using (IpsaProxy proxy = new IpsaProxy(m_Host.IpsaUrl))
+            using (MainWCAWForm form = StartForm(proxy.Url))
+            {
+                proxy.Unreadable = "GetSharePointSiteCollectionAdministrators";
+                List<string> warnings = new List<string>();
+                using (AnswerDialogs(dlg => { warnings.Add(Field<string>(dlg, "msgbox_text")); Click(dlg, "OK"); }))
+                {
+                    Tick(form, "Team Site");
+                    Analyze(form);
+                }
+
+                Assert.Contains("Failed to read results of site collection administrators.", warnings.Single());
+                Assert.DoesNotContain("GetWindowsGroupsForUser", proxy.Calls);
+            }
+        }
+
+        [Fact]
         public void CancelStopsARunningAnalysis()
         {
             using (IpsaProxy proxy = new IpsaProxy(m_Host.IpsaUrl))
@@ -571,6 +590,8 @@ namespace Melretro.PointAdmin.Tests
             public readonly string Url;
             public readonly List<string> Calls = new List<string>();
             public readonly ManualResetEvent Open = new ManualResetEvent(true);
+            /// <summary>A web method answered with a result that is not XML.</summary>
+            public string Unreadable;
 
             public IpsaProxy(string sTarget, params string[] windowsGroups)
             {
@@ -609,6 +630,10 @@ namespace Melretro.PointAdmin.Tests
                 {
                     answer = Encoding.UTF8.GetBytes(WindowsGroupsAnswer());
                 }
+                else if (sMethod == Unreadable)
+                {
+                    answer = Encoding.UTF8.GetBytes(Answer(sMethod, "not xml"));
+                }
                 else
                 {
                     Open.WaitOne();
@@ -635,10 +660,15 @@ namespace Melretro.PointAdmin.Tests
                 }
                 MemoryStream xml = new MemoryStream();
                 new XmlSerializer(typeof(SpSecGroups)).Serialize(xml, groups);
+                return Answer("GetWindowsGroupsForUser", Encoding.UTF8.GetString(xml.ToArray()));
+            }
+
+            private static string Answer(string sMethod, string sResult)
+            {
                 return "<?xml version=\"1.0\" encoding=\"utf-8\"?><soap:Envelope xmlns:soap=\"http://schemas.xmlsoap.org/soap/envelope/\"><soap:Body>"
-                    + "<GetWindowsGroupsForUserResponse xmlns=\"http://tempuri.org/\"><GetWindowsGroupsForUserResult>"
-                    + SecurityElement.Escape(Encoding.UTF8.GetString(xml.ToArray()))
-                    + "</GetWindowsGroupsForUserResult></GetWindowsGroupsForUserResponse></soap:Body></soap:Envelope>";
+                    + "<" + sMethod + "Response xmlns=\"http://tempuri.org/\"><" + sMethod + "Result>"
+                    + SecurityElement.Escape(sResult)
+                    + "</" + sMethod + "Result></" + sMethod + "Response></soap:Body></soap:Envelope>";
             }
 
             public void Dispose()

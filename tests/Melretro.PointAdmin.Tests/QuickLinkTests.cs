@@ -127,6 +127,8 @@ namespace Melretro.PointAdmin.Tests
                 NoDialogs(() => Raise(tabs, "OnMouseClick", new MouseEventArgs(MouseButtons.Left, 1, pt.X, pt.Y, 0)));
                 Assert.Equal(new[] { "Commands" }, tabs.Tabs.Select(t => t.Text));
                 Assert.Null(browser.Parent);
+                Assert.True(browser.IsDisposed);
+                Assert.Empty(Field<List<TabItem>>(form, "m_TabItems"));
             }
         }
 
@@ -259,6 +261,9 @@ namespace Melretro.PointAdmin.Tests
                             Click(dlg, "Add Links");
                             rows = Field<ListView>(dlg, "lvw").Items.Cast<ListViewItem>().Skip(1)
                                 .Select(i => i.SubItems.Cast<ListViewItem.ListViewSubItem>().Select(s => s.Text).ToArray()).ToList();
+                            // a page address of scheme and host only: no site, so only the absolute link holds "//"
+                            Field<Control>(dlg, "txtURLPage").Text = page.Url.TrimEnd('/');
+                            Click(dlg, "Add Links");
                             Click(dlg, "OK");
                         });
                     }
@@ -276,10 +281,10 @@ namespace Melretro.PointAdmin.Tests
 
                 Assert.Equal("anonymous", page.Requests.First());
                 Assert.Equal("alice:secret", page.Requests.Last());
-                Assert.Equal(new[] { "Site|People and groups||/_layouts/people.aspx||", "Site|Advanced permissions||/_layouts/user.aspx||" },
-                    rows.Select(r => string.Join("|", r)));
+                Assert.Equal(new[] { "Site|People and groups||/_layouts/people.aspx||", "Site|Advanced permissions||/_layouts/user.aspx||",
+                    "Site|Site settings||/_layouts/settings.aspx||" }, rows.Select(r => string.Join("|", r)));
                 XmlSettings saved = ReadSettings();
-                Assert.Equal("3", saved.GetSetting("URLs.Count", ""));
+                Assert.Equal("5", saved.GetSetting("URLs.Count", ""));
                 Assert.Equal("/_layouts/user.aspx", saved.GetSetting("URLs.3.URL", ""));
             }
         }
@@ -652,7 +657,8 @@ namespace Melretro.PointAdmin.Tests
         {
             private const string Html = "<html><head><title>Site Settings</title></head><body>\n<h1>Site Settings</h1>\n"
                 + "<a href=\"/Docs/_layouts/people.aspx\">People and groups</a>\n<a href=\"/Docs/_layouts/user.aspx\">Advanced permissions</a>\n"
-                + "<a href=\"/Other/_layouts/x.aspx\">Elsewhere</a> <a href=\"#top\">Top</a>\n</body></html>";
+                + "<a href=\"/Other/_layouts/x.aspx\">Elsewhere</a> <a href=\"#top\">Top</a>\n"
+                + "<a href=\"http://intranet/Docs/_layouts/settings.aspx\">Site settings</a>\n</body></html>";
 
             private readonly HttpListener m_Listener = new HttpListener();
             private readonly string m_sLogin;

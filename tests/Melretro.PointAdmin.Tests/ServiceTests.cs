@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Threading;
 using Melretro.SharePoint.Shared;
@@ -132,6 +133,9 @@ namespace Melretro.PointAdmin.Tests
             string sMembers = m_Host.TestClient().GetSharePointGroupMembers("Team Members", m_sTeamUrl, false);
             Assert.True(SharePointHost.Read<SpSecGroupMembers>(sMembers).Success);
             Assert.Contains(@"DOMAIN\carol", sMembers);
+            SpSecGroupMembers unknown = SharePointHost.Read<SpSecGroupMembers>(m_Host.TestClient().GetSharePointGroupMembers("No Such Group", m_sTeamUrl, false));
+            Assert.False(unknown.Success);
+            Assert.Contains("cannot be found", unknown.ErrorMessage);
 
             Assert.True(SharePointHost.Read<GenericResult>(m_Host.TestClient().CheckSPUser(@"DOMAIN\alice", m_sTeamUrl)).Success);
 
@@ -199,6 +203,23 @@ namespace Melretro.PointAdmin.Tests
 
             ExportDeleteCmpFilesResults deleted = SharePointHost.Read<ExportDeleteCmpFilesResults>(ws.ExportDeleteCmpFiles(job.JobName));
             Assert.True(string.IsNullOrEmpty(deleted.ErrorMessage), deleted.ErrorMessage);
+        }
+
+        [Fact]
+        public void PermissionsOfAPartialMaskAreListedOnceUnderTheirOwnNames()
+        {
+            SpSecBasePermissions bp = new SpSecBasePermissions();
+            bp.Value = SpSecBasePermissions._ApplyThemeAndBorder | SpSecBasePermissions._ApplyStyleSheets;
+            Assert.Equal("\r\nApply Themes and Borders\r\nApply Style Sheets\r\n\r\nThere were 2 permissions found", bp.ToString());
+        }
+
+        [Fact]
+        public void FoldersOfAPathFromTheRootAreCreatedThere()
+        {
+            string sFolder = Path.Combine(Path.GetTempPath(), "melretro-test-" + Guid.NewGuid().ToString("N"));
+            Melretro.SharePoint.WebService.Paths.EnsurePathExists((sFolder + "/a/b").Replace('/', '\\'));
+            Assert.True(Directory.Exists(Path.Combine(sFolder, "a", "b")));
+            Directory.Delete(sFolder, true);
         }
 
         [Fact]

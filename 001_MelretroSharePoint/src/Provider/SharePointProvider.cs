@@ -437,11 +437,11 @@ namespace Melretro.SharePoint.Provider
             try
             {
                 LoggingWs.LogInfo("GetOwnerSecondaryContactLoginSafe: entering method");
-                if (_SPSite.Owner.LoginName != null)
+                if (_SPSite.Owner != null && _SPSite.Owner.LoginName != null)
                 {
                     sOwnerLogin = _SPSite.Owner.LoginName;
                 }
-                if (_SPSite.SecondaryContact.LoginName != null)
+                if (_SPSite.SecondaryContact != null && _SPSite.SecondaryContact.LoginName != null)
                 {
                     sSecondary = _SPSite.SecondaryContact.LoginName;
                 }
@@ -640,6 +640,7 @@ namespace Melretro.SharePoint.Provider
                                         if (SPSite.RootWeb.Description != pair.Value.ToString())
                                         {
                                             SPSite.RootWeb.Description = pair.Value.ToString();
+                                            SPSite.RootWeb.Update();
                                         }
                                     }
                                     catch (Exception ex)
@@ -846,7 +847,8 @@ namespace Melretro.SharePoint.Provider
         private static SPUser SPUserGet(String loginName, String siteUrl)
         {
             SPUser user = null;
-            using (SPWeb web = new SPSite(siteUrl).OpenWeb())
+            using (SPSite spSite = new SPSite(siteUrl))
+            using (SPWeb web = spSite.OpenWeb())
             {
                 user = web.AllUsers[loginName];
             }
@@ -980,7 +982,8 @@ namespace Melretro.SharePoint.Provider
                 }
                 sharepointAlert.SpWebUrl = spWeb.Url;
                 SPList spList = spAlert.List;
-                string scope = spList.Title;
+                // a custom alert has no list
+                string scope = (spList != null) ? spList.Title : string.Empty;
                 string spItemName = GetItemNameSafe(spAlert);
                 if (spItemName.Length > 0)
                 {
@@ -1080,7 +1083,8 @@ namespace Melretro.SharePoint.Provider
 
             try
             {
-                using (SPWeb web = new SPSite(spWebSiteUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(spWebSiteUrl))
+                using (SPWeb web = spSite.OpenWeb())
                 {
                     LoggingWs.LogInfo("About to enum alerts on site {0}", web.Url);
                     if (web.Alerts == null)
@@ -1148,7 +1152,8 @@ namespace Melretro.SharePoint.Provider
             Trace.WriteLine(string.Format("Updating alert name {0}", alert.AlertName));
             try
             {
-                using (SPWeb spWeb = new SPSite(alert.SpWebUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(alert.SpWebUrl))
+                using (SPWeb spWeb = spSite.OpenWeb())
                 {
                     SPAlert spAlert = spWeb.Alerts[alert.AlertId];
 
@@ -1267,7 +1272,8 @@ namespace Melretro.SharePoint.Provider
 
             try
             {
-                using (SPWeb web = new SPSite(spWebSiteUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(spWebSiteUrl))
+                using (SPWeb web = spSite.OpenWeb())
                 {
                     LoggingWs.LogInfo("About to enum website {0}", web.Url);
                     if (web.Alerts == null)

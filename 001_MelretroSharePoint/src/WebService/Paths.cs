@@ -74,11 +74,13 @@ namespace Melretro.SharePoint.WebService
             // Parts are rebuilt one level at a time so that every ancestor folder gets created.
             string[] parts = Regex.Split(sFolder, @"\\");
 
-            string sPath = string.Empty;
+            // Null until the first part, so that empty leading parts (a share's "\\" or a
+            // single root "\") still add their separators.
+            string sPath = null;
 
             foreach (string part in parts)
             {
-                if (sPath.Length > 0)
+                if (sPath != null)
                     sPath += @"\";
 
 

@@ -155,7 +155,8 @@ namespace Melretro.SharePoint.WebService
                     GroupsForUser.Add(s, string.Empty);
                 }
 
-                using (SPWeb sPWeb = new SPSite(sSiteUrl).OpenWeb()) 
+                using (SPSite spSite = new SPSite(sSiteUrl))
+                using (SPWeb sPWeb = spSite.OpenWeb())
                 {                                         
                     foreach(SPGroup p in sPWeb.SiteGroups)
                     {
@@ -717,7 +718,8 @@ namespace Melretro.SharePoint.WebService
 
                 LoggingWs.LogIdentity("GetSharePointSubsiteRoleAssignments");
 
-                using (SPWeb sPWeb = new SPSite(sSubsiteUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(sSubsiteUrl))
+                using (SPWeb sPWeb = spSite.OpenWeb())
                 {
 
                     LoggingWs.LogInfo("The subsite is {0}", sPWeb.Title);
@@ -1155,7 +1157,8 @@ namespace Melretro.SharePoint.WebService
 
                 LoggingWs.LogIdentity("GetSharePointListAndListItemsRoleAssignments");
 
-                using (SPWeb sPWeb = new SPSite(sListUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(sListUrl))
+                using (SPWeb sPWeb = spSite.OpenWeb())
                 {
 
                     LoggingWs.LogInfo("The subsite is {0}", sPWeb.Title );
@@ -1620,7 +1623,7 @@ namespace Melretro.SharePoint.WebService
                         
                         nMaxListItemsToProcess += i;  // The list item processor is unaware of how many folders are added.
 
-                        int j = 0;
+                        int j = i;
 
                         foreach (SPListItem _ListItem in _List.Items)
                         {
@@ -1694,7 +1697,7 @@ namespace Melretro.SharePoint.WebService
 
                         if ( ActiveDirectoryHelper.SplitNetBiosAccount(sLoginName, out sNetBiosName, out sGroupName ) )
                         {
-                            if (string.Compare(sNetBiosName, sDomainCompareToHere) != 0)
+                            if (string.Compare(sNetBiosName, sDomainCompareToHere, true) != 0)
                             {
                                 // Check if already tracked
                                 if (_ListDomainGroups.DomainGroups.Find(delegate(string str) 
@@ -1947,7 +1950,8 @@ namespace Melretro.SharePoint.WebService
             {
                 LoggingWs.LogInfo("SpGroupEnum: {0}  ==  {1}", sSpGroupName, sUrlOfSecuredObject);
 
-                using (SPWeb sWeb = new SPSite(sUrlOfSecuredObject).OpenWeb())
+                using (SPSite spSite = new SPSite(sUrlOfSecuredObject))
+                using (SPWeb sWeb = spSite.OpenWeb())
                 {
 
                     string sExplodedGroupCacheKey = string.Format("{0}.{1}", sSpGroupName, sWeb.Site.ID );
@@ -2036,6 +2040,10 @@ namespace Melretro.SharePoint.WebService
             catch (Exception exc)
             {
                 LoggingWs.LogError("Exception occurred in SpGroupEnum: {0}", exc);
+                gm.Success = false;
+                gm.ErrorMessage = exc.Message;
+                gm.ErrorFull = exc.ToString();
+                return false;
             }
 
             return true;
@@ -2426,7 +2434,7 @@ namespace Melretro.SharePoint.WebService
             }
             catch (Exception exc)
             {
-                return exc.ToString(); 
+                LoggingWs.LogError("Exception occurred GetFarmTitle: {0}", exc);
             }
             return sFarmTitle;
         }
@@ -2464,9 +2472,12 @@ namespace Melretro.SharePoint.WebService
 
             _ExportThreadContainer.JobName = Guid.NewGuid();
 
+            SPSite spSite = null;
+            SPWeb web = null;
             try
             {
-                SPWeb web = new SPSite(siteUrl).OpenWeb();
+                spSite = new SPSite(siteUrl);
+                web = spSite.OpenWeb();
                 SPExportObject _SPExport = new SPExportObject(web.ID, SPDeploymentObjectType.Web, Guid.Empty, !includeSubWebs);
 
                 SPExportSettings _SPExportSettings = new SPExportSettings
@@ -2487,7 +2498,7 @@ namespace Melretro.SharePoint.WebService
 
                 SPSecurity.RunWithElevatedPrivileges(delegate()
                 {
-                    ExportSetOutputDirectoryPermissions(_ExportBaseFolder + _ExportThreadContainer.JobName);
+                    ExportSetOutputDirectoryPermissions(_ExportBaseFolder + _ExportThreadContainer.JobName, _ExportThreadContainer.CurrentIdentity);
                 });
 
                 _SPExportSettings.FileLocation = _ExportBaseFolder + _ExportThreadContainer.JobName;
@@ -2506,7 +2517,6 @@ namespace Melretro.SharePoint.WebService
                 _ExportWebResult.JobName = _ExportThreadContainer.JobName.ToString();
                 _ExportWebResult.ErrorMessage = string.Empty;
 
-                web.Dispose();
                 return CollectionToXml(_ExportWebResult);
 
             }
@@ -2522,10 +2532,18 @@ namespace Melretro.SharePoint.WebService
             {
                 // Reset original catch access denied value
                 SPSecurity.CatchAccessDeniedException = bCatchAccessDeniedException;
+                if (web != null)
+                {
+                    web.Dispose();
+                }
+                if (spSite != null)
+                {
+                    spSite.Dispose();
+                }
             }
         }
 
-        private void ExportSetOutputDirectoryPermissions(string sExportFileLocation)
+        private void ExportSetOutputDirectoryPermissions(string sExportFileLocation, WindowsIdentity caller)
         {
             try
             {
@@ -2536,11 +2554,12 @@ namespace Melretro.SharePoint.WebService
                     Directory.CreateDirectory(sExportFileLocation);
                 }
 
-                SecurityIdentifier everyone = new SecurityIdentifier(WellKnownSidType.WorldSid, null);
+                // The export thread writes the folder as the calling user, whom it impersonates
+                SecurityIdentifier callerSid = caller.User;
 
                 LoggingWs.LogInfo("Setting export folder permissions");                
                 AddDirectorySecurity(sExportFileLocation, 
-                    everyone, 
+                    callerSid, 
                     FileSystemRights.FullControl, 
                     InheritanceFlags.ContainerInherit | InheritanceFlags.ObjectInherit , 
                     PropagationFlags.None,
@@ -4146,7 +4165,8 @@ namespace Melretro.SharePoint.WebService
             {
                 LoggingWs.LogInfo("GetSPUser params: {0}, {1}", loginName, siteUrl);
 
-                using (SPWeb spWeb = new SPSite(siteUrl).OpenWeb())
+                using (SPSite spSite = new SPSite(siteUrl))
+                using (SPWeb spWeb = spSite.OpenWeb())
                 {
                     spUser = spWeb.AllUsers[loginName];
                 }

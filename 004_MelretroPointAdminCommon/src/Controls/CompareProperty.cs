@@ -37,6 +37,10 @@ namespace Melretro.PointAdmin.Common.Controls
             PropInternalName = internalName;
             PropCategory = category;
             PropType = propType;
+            if (possibleValues != null)
+            {
+                PropPossibleValue = possibleValues;
+            }
             PropValue = propValue;
         }
     }  

@@ -55,6 +55,7 @@ namespace Melretro.PointAdmin.Common.Controls
             this.pbChecked.Size = new System.Drawing.Size(16, 16);
             this.pbChecked.TabIndex = 0;
             this.pbChecked.TabStop = false;
+            this.pbChecked.Visible = false;
             // 
             // pbNotChecked
             // 
@@ -64,7 +65,6 @@ namespace Melretro.PointAdmin.Common.Controls
             this.pbNotChecked.Size = new System.Drawing.Size(16, 16);
             this.pbNotChecked.TabIndex = 22;
             this.pbNotChecked.TabStop = false;
-            this.pbNotChecked.Visible = false;
             // 
             // ImgCheckboxUserControl
             // 

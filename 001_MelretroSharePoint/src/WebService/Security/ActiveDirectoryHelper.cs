@@ -21,8 +21,8 @@ namespace Melretro.SharePoint.WebService.Security
     public class ActiveDirectoryHelper
     {
         /// <summary>
-        /// The sliding expiry of all cached domain data. Each read of a cache entry resets its
-        /// timer.
+        /// The age in minutes after which all cached domain data expires, however often it is read,
+        /// so that a domain list gathered during a failure is gathered again.
         /// </summary>
         public static int AD_CACHE_AGE_MINUTES = 2;
         /// <summary>
@@ -100,15 +100,15 @@ namespace Melretro.SharePoint.WebService.Security
                     HttpRuntime.Cache.Insert(sKey,
                         m_Domains,
                         null,
-                        Cache.NoAbsoluteExpiration,
-                        new TimeSpan(0, AD_CACHE_AGE_MINUTES, 0)); // Expire after AD_CACHE_AGE_MINUTES mins
+                        DateTime.UtcNow.AddMinutes(AD_CACHE_AGE_MINUTES),
+                        Cache.NoSlidingExpiration); // Expire after AD_CACHE_AGE_MINUTES mins
 
                     sKey = "DOMINFO_ERRORMSG";
                     HttpRuntime.Cache.Insert(sKey,
                         sErrorInfo,
                         null,
-                        Cache.NoAbsoluteExpiration,
-                        new TimeSpan(0, AD_CACHE_AGE_MINUTES, 0)); // Expire after AD_CACHE_AGE_MINUTES mins
+                        DateTime.UtcNow.AddMinutes(AD_CACHE_AGE_MINUTES),
+                        Cache.NoSlidingExpiration); // Expire after AD_CACHE_AGE_MINUTES mins
                 }
 
                 // The front-end domain is cached under its own key, so it can expire independently
@@ -130,8 +130,8 @@ namespace Melretro.SharePoint.WebService.Security
                     HttpRuntime.Cache.Insert(sKey,
                         m_WfeDomain,
                         null,
-                        Cache.NoAbsoluteExpiration,
-                        new TimeSpan(0, AD_CACHE_AGE_MINUTES, 0)); // Expire after AD_CACHE_AGE_MINUTES mins
+                        DateTime.UtcNow.AddMinutes(AD_CACHE_AGE_MINUTES),
+                        Cache.NoSlidingExpiration); // Expire after AD_CACHE_AGE_MINUTES mins
                 }
 
 
@@ -681,9 +681,9 @@ namespace Melretro.SharePoint.WebService.Security
             
             try
             {
-                // The dictionary is cleared before it is rebuilt, so a failure partway through
-                // leaves only the domains added so far.
-                m_Domains.Clear();
+                // A new dictionary is built, so the cached one that other requests may be reading
+                // is left as it is. A failure partway through leaves only the domains added so far.
+                m_Domains = new Dictionary<string, Domain>(StringComparer.CurrentCultureIgnoreCase);
 
                 //  Get the current domain that we are a member of
                 Domain currentDomain = System.DirectoryServices.ActiveDirectory.Domain.GetComputerDomain();
@@ -849,6 +849,7 @@ namespace Melretro.SharePoint.WebService.Security
                             }
                         }
                     }
+                    results.Dispose();
 
                 }
                 else
@@ -1524,6 +1525,7 @@ namespace Melretro.SharePoint.WebService.Security
                             break;
                         }
                     }
+                    results.Dispose();
                 }
                 else
                 {
@@ -2230,6 +2232,7 @@ namespace Melretro.SharePoint.WebService.Security
 
                             SearchResult[] list_allUsersInDomainWithPGT = new SearchResult[c.Count];
                             c.CopyTo(list_allUsersInDomainWithPGT, 0);
+                            c.Dispose();
 
 
                             LoggingWs.LogInfo("EEGMUPGI - Copied Search Results.");
@@ -2411,9 +2414,11 @@ namespace Melretro.SharePoint.WebService.Security
                         string displayName = null;
                         // user
                         string sMemberFullSamName = sWinGroup;
-                        // This throws if displayName has no value. The catch below then drops the
-                        // member without adding it.
-                        displayName = memDirEntry.Properties["displayName"][0].ToString();
+                        // A user without a display name keeps null here and is named by its CN.
+                        if (memDirEntry.Properties["displayName"].Count > 0)
+                        {
+                            displayName = memDirEntry.Properties["displayName"][0].ToString();
+                        }
                         
                         //  create the member entry for user. This is the parent group - member relationship being captured
                         

@@ -406,10 +406,6 @@ namespace Melretro.SharePoint.WebService.Security
                     // The count reported later is the number of entries added, not the number of
                     // set bits.
                     List<string> perms = new List<string>();
-                    if (ViewListItems)
-                    {
-                        perms.Add("View List Items");
-                    }
                     if (AddAndCustomizePages)
                     {
                         perms.Add("Add and Customize Pages");
@@ -422,9 +418,13 @@ namespace Melretro.SharePoint.WebService.Security
                     {
                         perms.Add("Add Items");
                     }
-                    if (ApplyStyleSheets)
+                    if (ApplyThemeAndBorder)
                     {
                         perms.Add("Apply Themes and Borders");
+                    }
+                    if (ApplyStyleSheets)
+                    {
+                        perms.Add("Apply Style Sheets");
                     }
                     if (ApproveItems)
                     {
