@@ -159,6 +159,28 @@ namespace Melretro.PointAdmin.Tests
             }
         }
 
+        /// <summary>
+        /// A gather of several site collections that fails (here on no list at all) still closes
+        /// its modal progress dialog; the timer only ends the wait should it stay open.
+        /// </summary>
+        [Fact]
+        public void AFailedGatherOfSeveralSiteCollectionsClosesItsProgressDialog()
+        {
+            using (Form_Main form = StartForm())
+            using (Timer timer = new Timer())
+            {
+                bool bStillOpen = false;
+                timer.Interval = 20000;
+                timer.Tick += (s, e) => { timer.Stop(); bStillOpen = true; form.ProgressBar_Close(); };
+                timer.Start();
+                form.ProgressBar_Initialize("Gathering");
+                MethodInfo gather = typeof(Form_Main).GetMethod("GetSiteCollectionMultipleShowComparison", BindingFlags.Instance | BindingFlags.NonPublic);
+                System.Threading.ThreadPool.QueueUserWorkItem(o => gather.Invoke(form, new object[] { null }));
+                form.ProgressBar_Show();
+                Assert.False(bStillOpen);
+            }
+        }
+
         [Fact]
         public void ExportWritesTheComparisonAsCsvAndAsXml()
         {
