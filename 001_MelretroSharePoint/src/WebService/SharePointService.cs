@@ -2200,10 +2200,7 @@ namespace Melretro.SharePoint.WebService
                 }
             }
             
-            SharePointSQLServerInstanceCollection _SharePointSQLServerInstanceCollection
-                = new SharePointSQLServerInstanceCollection(_SharePointSQLServerInstances);
-            
-            return _SharePointSQLServerInstanceCollection;
+            return new SharePointSQLServerInstanceCollection(_SharePointSQLServerInstances);
         }
 
         /// <summary>
@@ -2302,9 +2299,7 @@ namespace Melretro.SharePoint.WebService
                 }
             }
 
-            SharePointDatabaseCollection sharePointDatabaseCollection = new SharePointDatabaseCollection(sharePointDatabases);
-
-            return sharePointDatabaseCollection;
+            return new SharePointDatabaseCollection(sharePointDatabases);
         }
 
         /// <summary>
@@ -2679,8 +2674,7 @@ namespace Melretro.SharePoint.WebService
         private string UTF8ByteArrayToString(byte[] characters)
         {
             System.Text.UTF8Encoding encoding = new System.Text.UTF8Encoding();
-            String constructedString = encoding.GetString(characters);
-            return (constructedString);
+            return encoding.GetString(characters);
         }
 
         /// <summary>
@@ -2691,8 +2685,7 @@ namespace Melretro.SharePoint.WebService
         private static Byte[] StringToUTF8ByteArray(String pXmlString)
         {
             UTF8Encoding encoding = new UTF8Encoding();
-            Byte[] byteArray = encoding.GetBytes(pXmlString);
-            return byteArray;
+            return encoding.GetBytes(pXmlString);
         }
 
 
@@ -3217,10 +3210,7 @@ namespace Melretro.SharePoint.WebService
                 }
             }
 
-            SharePointWebApplicationCollection _SharePointWebpplicationCollection
-                = new SharePointWebApplicationCollection(_SharePointWebApplications);
-
-            return _SharePointWebpplicationCollection;
+            return new SharePointWebApplicationCollection(_SharePointWebApplications);
         }
 
 
