@@ -2178,7 +2178,7 @@ namespace Melretro.SharePoint.WebService
 
                     foreach (SPDatabase _SPDatabase in _SPDatabaseServiceInstance.Databases )
                     {
-                        if (!_SharePointSQLServerInstancesTrack.Contains(((SPPersistedObject)_SPDatabaseServiceInstance).DisplayName))
+                        if (!_SharePointSQLServerInstancesTrack.Contains(_SPDatabaseServiceInstance.DisplayName))
                         {
                             if (!string.IsNullOrEmpty(_SPDatabase.Username) && !bIsFarmAdministrator)
                             {
@@ -2187,11 +2187,11 @@ namespace Melretro.SharePoint.WebService
                             }
 
 
-                            _SharePointSQLServerInstancesTrack.Add(((SPPersistedObject)_SPDatabaseServiceInstance).DisplayName);
+                            _SharePointSQLServerInstancesTrack.Add(_SPDatabaseServiceInstance.DisplayName);
                             SharePointSQLServerInstance _SharePointSQLServerInstance
                                 = new SharePointSQLServerInstance();
                             _SharePointSQLServerInstance.Name
-                                = ((SPPersistedObject)_SPDatabaseServiceInstance).DisplayName;
+                                = _SPDatabaseServiceInstance.DisplayName;
                             _SharePointSQLServerInstance.User = _SPDatabase.Username;
                             _SharePointSQLServerInstance.Password = _SPDatabase.Password;
                             _SharePointSQLServerInstances.Add(_SharePointSQLServerInstance);
@@ -4305,7 +4305,7 @@ namespace Melretro.SharePoint.WebService
             }
             catch (Exception exc)
             {
-                LoggingWs.LogError("Error getting site collection size. Error: {0}", exc.Message.ToString());
+                LoggingWs.LogError("Error getting site collection size. Error: {0}", exc.Message);
             }
             return size;
         }
