@@ -1149,7 +1149,7 @@ namespace Melretro.SharePoint.WebService
             // save original catch access denied value
             bool bCatchAccessDeniedException = SPSecurity.CatchAccessDeniedException;
 
-            string sSomeReturn;
+            string sXml;
             try
             {
                 // must turn off access denied catch to extern
@@ -1264,10 +1264,10 @@ namespace Melretro.SharePoint.WebService
             }
 
             LoggingWs.LogInfo("GetSharePointListAndListItemsRoleAssignments about to convert to XML" );
-            sSomeReturn = CollectionToXml(_SpSecListRoleAssignments);
+            sXml = CollectionToXml(_SpSecListRoleAssignments);
             LoggingWs.LogInfo("GetSharePointListAndListItemsRoleAssignments XML convert done");
 
-            return sSomeReturn;
+            return sXml;
         }
 
 
@@ -1522,7 +1522,7 @@ namespace Melretro.SharePoint.WebService
             // save original catch access denied value
             bool bCatchAccessDeniedException = SPSecurity.CatchAccessDeniedException;
 
-            string sSomeReturn;
+            string sXml;
             try
             {
                 // must turn off access denied catch to extern
@@ -1571,10 +1571,10 @@ namespace Melretro.SharePoint.WebService
             }
 
             LoggingWs.LogInfo("GetForeignDomainGroups about to convert to XML");
-            sSomeReturn = CollectionToXml(_SpSecListDomainGroups);
+            sXml = CollectionToXml(_SpSecListDomainGroups);
             LoggingWs.LogInfo("GetForeignDomainGroups XML convert done");
 
-            return sSomeReturn;
+            return sXml;
         }
 
         private void GetWfeDomain()
@@ -3647,9 +3647,9 @@ namespace Melretro.SharePoint.WebService
                 }
             });
 
-            string sSomeReturn = CollectionToXml(_WebSiteCollection);
-            LoggingWs.LogInfo("Returning {0}", sSomeReturn);
-            return sSomeReturn;
+            string sXml = CollectionToXml(_WebSiteCollection);
+            LoggingWs.LogInfo("Returning {0}", sXml);
+            return sXml;
         }
 
         /// <summary>
