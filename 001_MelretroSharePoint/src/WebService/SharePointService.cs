@@ -3395,14 +3395,14 @@ namespace Melretro.SharePoint.WebService
         /// <param name="sLogin">Login used in security trim</param>
         /// <param name="bSecurityTrim">Security trim parameter flag</param>
         /// <param name="_SharePointSites">Out Parameter containing group of sites found</param>
-        /// <param name="_SPWebApplications">Web application being resolved.</param>
-        private void ProcessWebApplicationForGettingAllSiteCollections(string sLogin, bool bSecurityTrim, List<SharePointSite> _SharePointSites, SPWebApplication _SPWebApplications)
+        /// <param name="_SPWebApplication">Web application being resolved.</param>
+        private void ProcessWebApplicationForGettingAllSiteCollections(string sLogin, bool bSecurityTrim, List<SharePointSite> _SharePointSites, SPWebApplication _SPWebApplication)
         {
             try
             {
                 LoggingWs.LogInfo("ProcessWebApplicationForGettingAllSiteCollections");
 
-                foreach (SPSite _Site in _SPWebApplications.Sites)
+                foreach (SPSite _Site in _SPWebApplication.Sites)
                 {
                     bool bRetainSPSiteCollection = true;
 
@@ -3414,7 +3414,7 @@ namespace Melretro.SharePoint.WebService
                     
                     if (bRetainSPSiteCollection)
                     {
-                        int nPort = GetSitePort(_SPWebApplications);
+                        int nPort = GetSitePort(_SPWebApplication);
                         GetSharePointSite(_SharePointSites, _Site, nPort );    
                     }
 
@@ -3459,19 +3459,19 @@ namespace Melretro.SharePoint.WebService
         /// This method returns the site port associated with the supplied web application object. It falls
         /// back to port 80 when the default zone has no server bindings. 
         /// </summary>
-        /// <param name="_SPWebApplications">SharePoint web appliction object being analyzed</param>
+        /// <param name="_SPWebApplication">SharePoint web appliction object being analyzed</param>
         /// <returns>The port associated with the site</returns>
-        private static int GetSitePort(SPWebApplication _SPWebApplications)
+        private static int GetSitePort(SPWebApplication _SPWebApplication)
         {
             int port = 80;
             try
             {
-                if (_SPWebApplications.IisSettings.Count > 0)
+                if (_SPWebApplication.IisSettings.Count > 0)
                 {
-                    if (_SPWebApplications.IisSettings[SPUrlZone.Default].ServerBindings != null
-                        && _SPWebApplications.IisSettings[SPUrlZone.Default].ServerBindings.Count > 0)
+                    if (_SPWebApplication.IisSettings[SPUrlZone.Default].ServerBindings != null
+                        && _SPWebApplication.IisSettings[SPUrlZone.Default].ServerBindings.Count > 0)
                     {
-                        port = _SPWebApplications.IisSettings[SPUrlZone.Default].ServerBindings[0].Port;
+                        port = _SPWebApplication.IisSettings[SPUrlZone.Default].ServerBindings[0].Port;
                     }
                     else
                     {
@@ -3891,7 +3891,7 @@ namespace Melretro.SharePoint.WebService
         {
             try
             {
-                SharePointWebApplicationCollection _SharePointWebpplicationCollection
+                SharePointWebApplicationCollection _SharePointWebApplicationCollection
                     = new SharePointWebApplicationCollection();
 
 
@@ -3900,10 +3900,10 @@ namespace Melretro.SharePoint.WebService
                 {
 
                     LoggingWs.LogIdentity("EnumerateWebApplication - elevated");
-                    _SharePointWebpplicationCollection = GetSharePointWebApplicationCollection();
+                    _SharePointWebApplicationCollection = GetSharePointWebApplicationCollection();
                 });
 
-                return CollectionToXml(_SharePointWebpplicationCollection);
+                return CollectionToXml(_SharePointWebApplicationCollection);
             }
             catch (Exception exc)
             {
