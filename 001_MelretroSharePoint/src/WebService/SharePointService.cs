@@ -3156,16 +3156,16 @@ namespace Melretro.SharePoint.WebService
                 LoggingWs.LogIdentity("ExportDirectoryCleanup");
 
 
-                string[] succFiles = Directory.GetFiles(_ExportBaseFolder, "*", SearchOption.TopDirectoryOnly);
-                for (int i = 0; i < succFiles.Length; i++)
+                string[] tempFiles = Directory.GetFiles(_ExportBaseFolder, "*", SearchOption.TopDirectoryOnly);
+                for (int i = 0; i < tempFiles.Length; i++)
                 {
-                    FileInfo _FileInfo = new FileInfo(succFiles[i]);
+                    FileInfo _FileInfo = new FileInfo(tempFiles[i]);
                     TimeSpan ts = dtcurrent.Subtract(_FileInfo.CreationTime);
-                    Trace.WriteLine(string.Format("Checking temp file {0}, age in hours is {1}", succFiles[i], ts.TotalHours.ToString()));
+                    Trace.WriteLine(string.Format("Checking temp file {0}, age in hours is {1}", tempFiles[i], ts.TotalHours.ToString()));
                     if (ts.TotalHours > _FileRetention)
                     {
-                        Trace.WriteLine(string.Format("Cleaning up old temp file {0}", succFiles[i]));
-                        SafeDeleteFile(succFiles[i]);
+                        Trace.WriteLine(string.Format("Cleaning up old temp file {0}", tempFiles[i]));
+                        SafeDeleteFile(tempFiles[i]);
                     }
 
                 }
@@ -3277,23 +3277,23 @@ namespace Melretro.SharePoint.WebService
                 string sDefaultUrl = spList.DefaultViewUrl;
 
                 // Protect the URL checker from making out with a form view.
-                int naspxuncounts = 0;
+                int nPartsToChop = 0;
 
 
                 if (sDefaultUrl.ToLower().IndexOf(".aspx") >= 0)
                 {
                     // Chop some off because the page type is random.
-                    naspxuncounts++;
+                    nPartsToChop++;
                 }
                 if (sDefaultUrl.ToLower().IndexOf("/forms/") >= 0)
                 {
                     // split one more off because it's a forms view.
-                    naspxuncounts++;
+                    nPartsToChop++;
                 }
 
 
                 string sListRelativeUrl = Melretro.SharePoint.WebService.StringHelper.ChopLastPathComponents(
-                    sDefaultUrl, naspxuncounts);
+                    sDefaultUrl, nPartsToChop);
 
                 LoggingWs.LogInfo("Server Relative URL is {0}",spList.ParentWeb.Site.ServerRelativeUrl);
 
@@ -3513,7 +3513,7 @@ namespace Melretro.SharePoint.WebService
 
                 SPWebCollection _SPWebCollection = _Site.AllWebs;
 
-                bool bCanReadOnlySite = GetSiteCollReadOnlySafe(_Site);
+                bool bIsReadOnlySite = GetSiteCollReadOnlySafe(_Site);
 
                 foreach (SPWeb _SPWeb in _SPWebCollection)
                 {
@@ -3521,7 +3521,7 @@ namespace Melretro.SharePoint.WebService
                     {
                         bool bDoesUserHavePermissions = false;
 
-                        if (bCanReadOnlySite)
+                        if (bIsReadOnlySite)
                         {
                             LoggingWs.LogInfo("Returning site as part of security trim set due to readonly status {0}", _Site.Url);
                             bDoesUserHavePermissions = true;
@@ -3613,7 +3613,7 @@ namespace Melretro.SharePoint.WebService
                 using (SPSite _spSite = new SPSite(spSiteUrl))
                 {
                     webcoll = _spSite.AllWebs;
-                    string sSiteTitle = _spSite.Url;
+                    string sSiteUrl = _spSite.Url;
                     
                     foreach (SPWeb _spWeb in webcoll)
                     {
@@ -3952,15 +3952,15 @@ namespace Melretro.SharePoint.WebService
         {
             DateTime DtAlertDate = GetAlertDateHour( hourToRunAlert );
 
-            int nAddDaysToTomorrows = dayOfWeekToRunAlert - (int)DtAlertDate.DayOfWeek;
-            if (nAddDaysToTomorrows < 0)
+            int nDaysToAdd = dayOfWeekToRunAlert - (int)DtAlertDate.DayOfWeek;
+            if (nDaysToAdd < 0)
             {
                 // tell it to wait until next week
-                DtAlertDate = DtAlertDate.AddDays(7 + nAddDaysToTomorrows);
+                DtAlertDate = DtAlertDate.AddDays(7 + nDaysToAdd);
             }
             else
             {
-                DtAlertDate = DtAlertDate.AddDays(nAddDaysToTomorrows);
+                DtAlertDate = DtAlertDate.AddDays(nDaysToAdd);
             }
 
             return DtAlertDate;
