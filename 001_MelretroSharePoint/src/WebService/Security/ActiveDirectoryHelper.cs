@@ -1030,10 +1030,10 @@ namespace Melretro.SharePoint.WebService.Security
                     tmpPrimaryGroupSid.AppendFormat("\\{0:x2}", objectSid[i]);
                 }
                 //Begin with the last 4 bytes (why the hell is this call backwards anyhow?)
-                int pGT;
+                int nByte;
                 // Write the RID least significant byte first. For example, primaryGroupID 0x0201
                 // becomes \01\02\00\00.
-                for (pGT = 0; pGT < 4; pGT++)
+                for (nByte = 0; nByte < 4; nByte++)
                 {
                     tmpPrimaryGroupSid.AppendFormat("\\{0:x2}", (primarygroupId & 0xFF));
                     primarygroupId >>= 8;
@@ -2247,7 +2247,7 @@ namespace Melretro.SharePoint.WebService.Security
 
                                 //  this is here for debugging
                                 // build a sid and compare them, they should be the same as the group
-                                Sid tmp3 = new Sid((byte[])user.Properties["objectsid"][0]);
+                                Sid userSid = new Sid((byte[])user.Properties["objectsid"][0]);
 
                                 //  Get the common name from the typical search result from query
                                 string cn = (string)user.Properties["CN"][0];
@@ -2546,8 +2546,8 @@ namespace Melretro.SharePoint.WebService.Security
                 if (NestedGroups.ContainsKey(sGroupToBeProcessed))
                 {
                     //  Add the seen group to the arraylist that was already created.
-                    List<string> arrAlreayFoundParentGroups = NestedGroups[sGroupToBeProcessed];
-                    arrAlreayFoundParentGroups.Add(sParentGroupSam);
+                    List<string> arrAlreadyFoundParentGroups = NestedGroups[sGroupToBeProcessed];
+                    arrAlreadyFoundParentGroups.Add(sParentGroupSam);
                 }
                 else
                 {
