@@ -127,8 +127,8 @@ namespace Melretro.SharePoint.WebService.Security
             // Each sub-authority is a little-endian 32-bit value.
             for (int i = 0; i < m_BinarySid[1]; i++)
             {
-                int n = 8 + 4 * i;
-                uint nSubAuthority = (uint)(m_BinarySid[n] | m_BinarySid[n + 1] << 8 | m_BinarySid[n + 2] << 16 | m_BinarySid[n + 3] << 24);
+                int nOffset = 8 + 4 * i;
+                uint nSubAuthority = (uint)(m_BinarySid[nOffset] | m_BinarySid[nOffset + 1] << 8 | m_BinarySid[nOffset + 2] << 16 | m_BinarySid[nOffset + 3] << 24);
                 sb.Append('-').Append(nSubAuthority);
             }
 
