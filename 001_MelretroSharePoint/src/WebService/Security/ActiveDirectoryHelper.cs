@@ -459,7 +459,7 @@ namespace Melretro.SharePoint.WebService.Security
                     foundSearcher.PropertiesToLoad.Add("distinguishedName");
                     foundSearcher.PropertiesToLoad.Add("AdsPath");
 
-                    LoggingWs.LogInfo("GetDistinguishedNameFromSam SearchDomainForUser Directory searcher {0} ==== {1}", domainOut.GetDirectoryEntry().Path, foundSearcher.Filter.ToString());
+                    LoggingWs.LogInfo("GetDistinguishedNameFromSam SearchDomainForUser Directory searcher {0} ==== {1}", domainOut.GetDirectoryEntry().Path, foundSearcher.Filter);
                     SearchResult foundResult = foundSearcher.FindOne();
 
                     if (foundResult == null)
@@ -1105,8 +1105,6 @@ namespace Melretro.SharePoint.WebService.Security
             bool bRet = false;
 
             result = null;
-
-            result = null;
             LoggingWs.LogInfo("SearchDomainForUser: {0} - {1}", dom.Name, sLogin[1]);
 
             try
@@ -1116,7 +1114,7 @@ namespace Melretro.SharePoint.WebService.Security
 
                 foundSearcher.Filter = string.Format("(samAccountName={0})", EscapeLdapFilterValue(sAccountName));
 
-                LoggingWs.LogInfo("SearchDomainForUser Directory searcher {0} ==== {1}", dom.GetDirectoryEntry().Path, foundSearcher.Filter.ToString());
+                LoggingWs.LogInfo("SearchDomainForUser Directory searcher {0} ==== {1}", dom.GetDirectoryEntry().Path, foundSearcher.Filter);
                 result = foundSearcher.FindOne();
                 if (result != null)
                 {
@@ -2625,7 +2623,7 @@ namespace Melretro.SharePoint.WebService.Security
                     foundSearcher.PropertiesToLoad.Add("SchemaClassType");
                     foundSearcher.PropertiesToLoad.Add("groupType");
 
-                    LoggingWs.LogInfo("LookupFSP  Directory searcher {0} ==== {1}", domFsp.GetDirectoryEntry().Path, foundSearcher.Filter.ToString());
+                    LoggingWs.LogInfo("LookupFSP  Directory searcher {0} ==== {1}", domFsp.GetDirectoryEntry().Path, foundSearcher.Filter);
                     SearchResult foundResult = foundSearcher.FindOne();
 
                     if (foundResult == null)
@@ -2956,7 +2954,7 @@ namespace Melretro.SharePoint.WebService.Security
                     foundSearcher.PropertiesToLoad.Add("AdsPath");
                     foundSearcher.PropertiesToLoad.Add("groupType");
 
-                    LoggingWs.LogInfo("GDEFG SearchDomainForUser Directory searcher {0} ==== {1}", domainToSearch.GetDirectoryEntry().Path, foundSearcher.Filter.ToString());
+                    LoggingWs.LogInfo("GDEFG SearchDomainForUser Directory searcher {0} ==== {1}", domainToSearch.GetDirectoryEntry().Path, foundSearcher.Filter);
                     SearchResult foundResult = foundSearcher.FindOne();
 
                     if (foundResult == null)
@@ -3011,7 +3009,7 @@ namespace Melretro.SharePoint.WebService.Security
                     foundSearcher.PropertiesToLoad.Add("CN");
                     foundSearcher.PropertiesToLoad.Add("AdsPath");
 
-                    LoggingWs.LogInfo("GDEFU SearchDomainForUser Directory searcher {0} ==== {1}", domainToSearch.GetDirectoryEntry().Path, foundSearcher.Filter.ToString());
+                    LoggingWs.LogInfo("GDEFU SearchDomainForUser Directory searcher {0} ==== {1}", domainToSearch.GetDirectoryEntry().Path, foundSearcher.Filter);
                     SearchResult foundResult = foundSearcher.FindOne();
 
                     if (foundResult == null)
