@@ -2694,8 +2694,8 @@ namespace Melretro.SharePoint.WebService.Security
                         iGroupType = (Int32)dirEntry.Properties["groupType"][0];
                         LoggingWs.LogInfo("group type is {0:x} for {1}", iGroupType, dirEntry.Name);
 
-                        // The cast to uint turns the sign bit of the signed groupType into the
-                        // security-enabled flag 0x80000000.
+                        // Both operands widen to long, so the sign bit of the signed groupType
+                        // still matches the security-enabled flag 0x80000000.
                         if ((iGroupType & ADS_GROUP_TYPE_SECURITY_ENABLED) == (ADS_GROUP_TYPE_SECURITY_ENABLED))
                         {
                             //  the group name is the AD SAM account name

@@ -539,8 +539,7 @@ namespace Melretro.SharePoint.WebService.Security
         private RoleAssignmentType m_RoleAssignmentType = RoleAssignmentType.User;
         private Boolean m_AppliesToUser = false;
         /// <summary>
-        /// TotalPermissions has no initializer, so it stays null until set, unlike the permission
-        /// fields on other classes.
+        /// TotalPermissions has no initializer, so it holds EmptyMask until set.
         /// </summary>
         private SpBasePermissionsCopied m_TotalPermissions;
 
