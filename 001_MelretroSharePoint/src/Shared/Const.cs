@@ -230,7 +230,7 @@ namespace Melretro.SharePoint.Shared
         /// </summary>
         public IEnumerator<ExportDataFile> GetEnumerator()
         {
-            return (IEnumerator<ExportDataFile>)_ExportDataFiles.GetEnumerator();
+            return _ExportDataFiles.GetEnumerator();
         }
     }
 
