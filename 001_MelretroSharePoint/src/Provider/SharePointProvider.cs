@@ -890,44 +890,44 @@ namespace Melretro.SharePoint.Provider
                 string siteUrl = spWeb.Site.Url;
                 string spWebUrl = spWeb.ServerRelativeUrl;
                 using (SPSite spSite = new SPSite(siteUrl, token))
-                using (SPWeb spWebItem = spSite.OpenWeb(spWebUrl))
+                using (SPWeb userWeb = spSite.OpenWeb(spWebUrl))
                 {
-                    SPList spListItem = null;
+                    SPList userList = null;
                     bool catchDeniedFlag = SPSecurity.CatchAccessDeniedException;
                     SPSecurity.CatchAccessDeniedException = false;
                     try
                     {
-                        ISecurableObject itemToShareWith = null;
+                        ISecurableObject userSecurableObject = null;
                         if (Guid.Empty != spListGuid)
                         {
-                            spListItem = spWebItem.Lists[spListGuid];
+                            userList = userWeb.Lists[spListGuid];
 
                             // is a list item
-                            if (spListItem != null)
+                            if (userList != null)
                             {
                                 if (spListItemId > 0)
                                 {
-                                    itemToShareWith = spListItem.GetItemById(spListItemId);
+                                    userSecurableObject = userList.GetItemById(spListItemId);
                                 }
                                 else
                                 {
-                                    itemToShareWith = spListItem;
+                                    userSecurableObject = userList;
                                 }
                             }
                         }
                         else
                         {
                             // is a web
-                            itemToShareWith = spWebItem;
+                            userSecurableObject = userWeb;
                         }
 
-                        if (itemToShareWith == null)
+                        if (userSecurableObject == null)
                         {
                             return retVal;
                         }
                         else
                         {
-                            retVal = itemToShareWith.EffectiveBasePermissions;
+                            retVal = userSecurableObject.EffectiveBasePermissions;
                         }
                     }
                     catch (UnauthorizedAccessException)
@@ -940,7 +940,7 @@ namespace Melretro.SharePoint.Provider
                     }
                     finally
                     {
-                        spWebItem.Dispose();
+                        userWeb.Dispose();
                         spSite.Dispose();
                         SPSecurity.CatchAccessDeniedException = catchDeniedFlag;
                     }
