@@ -236,8 +236,8 @@ namespace Melretro.SharePoint.Shared
             }
             catch (Exception e)
             {
-                // The exception text is passed as a format argument, so braces inside it are not
-                // treated as placeholders.
+                // Trace.WriteLine(string, string) takes the exception text as the category, so the
+                // {0} in the message is written as it stands.
                 System.Diagnostics.Trace.WriteLine("Exception formatting alert: {0}", e.ToString());
             }
             return s;
