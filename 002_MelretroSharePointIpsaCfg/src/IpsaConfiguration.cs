@@ -56,28 +56,28 @@ namespace Melretro.SharePoint.IpsaCfg
                 try
                 {
                     string sLocation = "IIS://" + Environment.MachineName + "/W3SVC/AppPools";
-                    DirectoryEntry objWMService = null;
+                    DirectoryEntry appPool = null;
                     DirectoryEntry objWMApp = new DirectoryEntry(sLocation, ipsaConfigurationData.ApplicationPool.AppPoolUser, ipsaConfigurationData.ApplicationPool.AppPoolPassword);
 
                     Log.Info("Creating application pool: {0}, type {1}", ipsaConfigurationData.ApplicationPool.AppPoolName, ipsaConfigurationData.ApplicationPool.AppPoolIdentityType.ToString());
                     // Children.Add only creates the entry in memory. The pool reaches the metabase
                     // when SetInfo and CommitChanges run at the end.
-                    objWMService = objWMApp.Children.Add(ipsaConfigurationData.ApplicationPool.AppPoolName, "IIsApplicationPool");
+                    appPool = objWMApp.Children.Add(ipsaConfigurationData.ApplicationPool.AppPoolName, "IIsApplicationPool");
 
                     // An identity type that ConvertSafe cannot turn into an integer falls back to
                     // SpecificUser here. In that case the user name and password are written.
                     if (ConvertSafe.ToInt32(ipsaConfigurationData.ApplicationPool.AppPoolIdentityType, (int)ProcessModelIdentityType.SpecificUser) == (int)ProcessModelIdentityType.SpecificUser)
                     {
                         Log.InfoFormat("Setting app pool user/pass for Specific User type app pool {0}", ipsaConfigurationData.ApplicationPool.AppPoolName);
-                        objWMService.InvokeSet("WAMUserName", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolUser });
-                        objWMService.InvokeSet("WAMUserPass", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolPassword });
+                        appPool.InvokeSet("WAMUserName", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolUser });
+                        appPool.InvokeSet("WAMUserPass", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolPassword });
                     }
 
                     // note that AppPoolIdentityType wants either an Int or object as a value
                     // passing a string will fail
-                    objWMService.InvokeSet("AppPoolIdentityType", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolIdentityType });
-                    objWMService.Invoke("SetInfo", null);
-                    objWMService.CommitChanges();
+                    appPool.InvokeSet("AppPoolIdentityType", new object[1] { ipsaConfigurationData.ApplicationPool.AppPoolIdentityType });
+                    appPool.Invoke("SetInfo", null);
+                    appPool.CommitChanges();
                 }
                 catch (System.Runtime.InteropServices.COMException Ex)
                 {
