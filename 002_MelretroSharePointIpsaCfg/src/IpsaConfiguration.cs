@@ -1100,16 +1100,16 @@ namespace Melretro.SharePoint.IpsaCfg
                     // Only the v2.0.50727 framework is looked for, first in the 32-bit folder and
                     // then in the 64-bit folder. Both callers skip the aspnet_regiis step when
                     // this returns false.
-                    string str = Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\Framework\\v2.0.50727\\aspnet_regiis.exe";
-                    Log.InfoFormat("Checking for regiis at {0}", str);
-                    if (File.Exists(str))
-                        sFile = str;
+                    string sPath = Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\Framework\\v2.0.50727\\aspnet_regiis.exe";
+                    Log.InfoFormat("Checking for regiis at {0}", sPath);
+                    if (File.Exists(sPath))
+                        sFile = sPath;
                     else
                     {
-                        str = Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\Framework64\\v2.0.50727\\aspnet_regiis.exe";
-                        Log.InfoFormat("Checking for regiis at {0}", str);
-                        if (File.Exists(str))
-                            sFile = str;
+                        sPath = Environment.GetEnvironmentVariable("windir") + "\\Microsoft.NET\\Framework64\\v2.0.50727\\aspnet_regiis.exe";
+                        Log.InfoFormat("Checking for regiis at {0}", sPath);
+                        if (File.Exists(sPath))
+                            sFile = sPath;
                         else
                         {
                             bReturn = false;
