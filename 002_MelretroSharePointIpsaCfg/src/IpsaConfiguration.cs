@@ -1167,18 +1167,18 @@ namespace Melretro.SharePoint.IpsaCfg
                 {
                     Log.InfoFormat(@"Checking if port number {0} is assigned", port.ToString());
                     bool bAssigned = true;
-                    bool bIP4Check = false;
+                    bool bIP6Check = false;
 
                     string sLocalMachine = System.Environment.MachineName;
-                    // Only the first address returned for the machine name is probed. Despite the
-                    // variable name, it may be an IPv6 address.
-                    IPAddress ip4Address = Dns.GetHostAddresses(sLocalMachine)[0];
+                    // Only the first address returned for the machine name is probed. It may be an
+                    // IPv6 address.
+                    IPAddress ipAddress = Dns.GetHostAddresses(sLocalMachine)[0];
 
                     try
                     {
                         using (Socket IP4socket = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
                         {
-                            IP4socket.Connect(ip4Address, port);
+                            IP4socket.Connect(ipAddress, port);
                             // A completed connection means something is listening, so the port
                             // counts as taken.
                             bAssigned = IP4socket.Connected;
@@ -1191,7 +1191,7 @@ namespace Melretro.SharePoint.IpsaCfg
                         // NotSupportedException, switches to the IPv6 attempt below.
                         if (SockEx.ErrorCode == (int)System.Net.Sockets.SocketError.AddressFamilyNotSupported)
                         {
-                            bIP4Check = true;
+                            bIP6Check = true;
                         }
                         else if (SockEx.ErrorCode == (int)System.Net.Sockets.SocketError.ConnectionRefused)
                         {
@@ -1199,22 +1199,22 @@ namespace Melretro.SharePoint.IpsaCfg
                         }
                         else
                         {
-                            bIP4Check = false;
+                            bIP6Check = false;
                             bAssigned = true;
                         }
                     }
                     catch (NotSupportedException)
                     {
-                        bIP4Check = true;
+                        bIP6Check = true;
                     }
 
-                    if (bIP4Check)
+                    if (bIP6Check)
                     {
                         try
                         {
                             using (Socket IP6socket = new Socket(AddressFamily.InterNetworkV6, SocketType.Stream, ProtocolType.Tcp))
                             {
-                                IP6socket.Connect(ip4Address, port);
+                                IP6socket.Connect(ipAddress, port);
                                 bAssigned = IP6socket.Connected;
                                 IP6socket.Close();
                             }
