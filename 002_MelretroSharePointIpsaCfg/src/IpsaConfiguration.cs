@@ -1285,13 +1285,13 @@ namespace Melretro.SharePoint.IpsaCfg
 
                     // The access rules name the built-in Users group by its well-known SID rather
                     // than by account name.
-                    SecurityIdentifier securityIdentifier = new SecurityIdentifier("S-1-0-0");
-                    SecurityIdentifier securityIdentifier2 = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, securityIdentifier);
+                    SecurityIdentifier domainSid = new SecurityIdentifier("S-1-0-0");
+                    SecurityIdentifier usersSid = new SecurityIdentifier(WellKnownSidType.BuiltinUsersSid, domainSid);
                     // Two rules are used, one inherited by files and one by subfolders. Both have
                     // PropagationFlags.None, so together they give read and execute on the folder
                     // itself, its files and its subfolders.
-                    FileSystemAccessRule entry = new FileSystemAccessRule(securityIdentifier2, FileSystemRights.ReadAndExecute, InheritanceFlags.ObjectInherit, PropagationFlags.None, AccessControlType.Allow);
-                    FileSystemAccessRule subEntry = new FileSystemAccessRule(securityIdentifier2, FileSystemRights.ReadAndExecute, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
+                    FileSystemAccessRule entry = new FileSystemAccessRule(usersSid, FileSystemRights.ReadAndExecute, InheritanceFlags.ObjectInherit, PropagationFlags.None, AccessControlType.Allow);
+                    FileSystemAccessRule subEntry = new FileSystemAccessRule(usersSid, FileSystemRights.ReadAndExecute, InheritanceFlags.ContainerInherit, PropagationFlags.None, AccessControlType.Allow);
 
                     directorySecurity.AddAccessRule(entry);
                     directorySecurity.AddAccessRule(subEntry);
