@@ -46,8 +46,7 @@ namespace Melretro.PointAdmin.SiteMonitor
                 copy.CopyIntoItems(" ", sDestinations, fields, fileBuffer, out pResults);
                 if (pResults.Length == 1)
                 {
-                    SpCopy.CopyResult res = pResults[0];
-                    return res.ErrorCode;
+                    return pResults[0].ErrorCode;
                 }
             }
             catch (Exception e)
