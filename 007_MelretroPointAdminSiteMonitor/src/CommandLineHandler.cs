@@ -1,6 +1,6 @@
 using System;
 
-using TracerX;
+using BBS.TracerX;
 using Melretro.PointAdmin.Common;
 using Melretro.SqlAdminToolset.Core;
 
