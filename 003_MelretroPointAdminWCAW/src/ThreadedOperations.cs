@@ -18,7 +18,6 @@ namespace Melretro.PointAdmin.WCAW
 
         #region instance vars and properties
 
-        //WCAW_vars
         private MainWCAWForm ParentForm;
 
         /// <summary>
@@ -111,7 +110,6 @@ namespace Melretro.PointAdmin.WCAW
 
         internal void StartAnalysis(List<TreeNodeSpObject> listNodes, bool bAnalyzeListItems, bool bUniqueListItemsOnly, int nMaxListItemsToProcess, string sLoginCandidate)
         {
-            //WCAW_StartAnalysisWCAW
             object[] parms = { listNodes, bAnalyzeListItems, bUniqueListItemsOnly, nMaxListItemsToProcess, sLoginCandidate };
             // The flags are reset before the work is queued, so the form sees the run as started
             // at once and an abort from an earlier run cannot stop this one.
