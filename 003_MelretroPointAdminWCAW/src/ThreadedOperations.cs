@@ -880,7 +880,7 @@ namespace Melretro.PointAdmin.WCAW
 
         private void UpdateProgressBar(int nPercentDone, string sMessage)
         {
-            ParentForm.UpdateProgressBarThreadSafe((int)nPercentDone, sMessage);
+            ParentForm.UpdateProgressBarThreadSafe(nPercentDone, sMessage);
         }
 
         #endregion
