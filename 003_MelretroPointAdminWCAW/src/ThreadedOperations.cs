@@ -166,8 +166,6 @@ namespace Melretro.PointAdmin.WCAW
                 {
                     TreeNodeSpObject tn;
                     string sMessage;
-                    string sResultReceived = string.Empty;
-                    string sResultSent = string.Empty;
 
                     UpdateProgressBar(0, "Initializing....");
 
@@ -177,7 +175,6 @@ namespace Melretro.PointAdmin.WCAW
                     // to that site collection.
                     if ( ParentForm.GetParentSiteCollection(m_SelectedNodes[0], out tn) )
                     {
-                        sResultReceived = string.Empty;
                         if (!IpsaRelated.GetIpsaServiceWithErrorMsg(tn.IpsaAddress, ParentForm.altCreds, out m_wsMelretro, out sMessage))
                         {
                             ParentForm.ShowWarning(sMessage);
