@@ -2,8 +2,6 @@ using System;
 using System.Windows.Forms;
 using Melretro.SqlAdminToolset.Core;
 
-using MessageBox = System.Windows.Forms.MessageBox;
-
 namespace Melretro.PointAdmin.WCAW
 {
     static class Program
