@@ -878,12 +878,12 @@ namespace Melretro.PointAdmin.WCAW
                                 {
                                     if (LookupPolicyLevelDefs.ContainsKey(sPolicyRole))
                                     {
-                                        SpSecPolicyRole spp1 = LookupPolicyLevelDefs[sPolicyRole];
+                                        SpSecPolicyRole policyRole = LookupPolicyLevelDefs[sPolicyRole];
                                         // Deny and grant masks from every applicable policy role
                                         // are combined with OR across all policies. A bit denied
                                         // by any one role stays in the total deny mask.
-                                        m_PolicyTotalDenyMask = (SpBasePermissionsCopied)((ulong)m_PolicyTotalDenyMask | spp1.DenyMask.Value);
-                                        m_PolicyTotalGrantMask = (SpBasePermissionsCopied)((ulong)m_PolicyTotalGrantMask | spp1.GrantMask.Value);
+                                        m_PolicyTotalDenyMask = (SpBasePermissionsCopied)((ulong)m_PolicyTotalDenyMask | policyRole.DenyMask.Value);
+                                        m_PolicyTotalGrantMask = (SpBasePermissionsCopied)((ulong)m_PolicyTotalGrantMask | policyRole.GrantMask.Value);
                                     }
                                     else
                                     {
