@@ -164,7 +164,7 @@ namespace Melretro.PointAdmin.WCAW
             {
                 try
                 {
-                    TreeNodeSpObject tn;
+                    TreeNodeSpObject tnSiteColl;
                     string sMessage;
 
                     UpdateProgressBar(0, "Initializing....");
@@ -173,9 +173,9 @@ namespace Melretro.PointAdmin.WCAW
                     // Only the site collection of the first selected node is used for the service
                     // address and the common information. This assumes all selected nodes belong
                     // to that site collection.
-                    if ( ParentForm.GetParentSiteCollection(m_SelectedNodes[0], out tn) )
+                    if ( ParentForm.GetParentSiteCollection(m_SelectedNodes[0], out tnSiteColl) )
                     {
-                        if (!IpsaRelated.GetIpsaServiceWithErrorMsg(tn.IpsaAddress, ParentForm.altCreds, out m_wsMelretro, out sMessage))
+                        if (!IpsaRelated.GetIpsaServiceWithErrorMsg(tnSiteColl.IpsaAddress, ParentForm.altCreds, out m_wsMelretro, out sMessage))
                         {
                             ParentForm.ShowWarning(sMessage);
                             return;
@@ -189,13 +189,13 @@ namespace Melretro.PointAdmin.WCAW
                         //just use the number of trusted domains to determine if can skip the foreign domain group retrieval
                         if (TrustedDomainsExist())
                         {
-                            FindForeignDomainGroupsInSpGroupsAndWebAppPolicy(tn);
+                            FindForeignDomainGroupsInSpGroupsAndWebAppPolicy(tnSiteColl);
                             FindForeignDomainGroupsInRoleAssignments();
                         }
                         #endregion
 
                         #region get the selected spitems with role administrators
-                        GetCommonInfo(tn);
+                        GetCommonInfo(tnSiteColl);
                         GetSelectedRoleAssignments();
                         #endregion
                     }
@@ -685,7 +685,7 @@ namespace Melretro.PointAdmin.WCAW
                     m_nProgress = 35;
                     string sMessage = string.Empty;
                     string sResult = string.Empty;
-                    List<string> listStrings = new List<string>();
+                    List<string> listForeignGroupNames = new List<string>();
                     #region get siteadmins
                     if (!Abort)
                     {
@@ -729,10 +729,10 @@ namespace Melretro.PointAdmin.WCAW
                         // when no trusts were found.
                         foreach (string sKey in ResultsForeignDomainGroups.Keys)
                         {
-                            listStrings.Add(sKey);
+                            listForeignGroupNames.Add(sKey);
                         }
 
-                        sResult = m_wsMelretro.GetWindowsGroupsForUser(m_LoginCandidate, listStrings.ToArray());
+                        sResult = m_wsMelretro.GetWindowsGroupsForUser(m_LoginCandidate, listForeignGroupNames.ToArray());
 
                         if (!IpsaRelated.DeserializeObject<SpSecGroups>(sResult, out ResultsWindowsGroupsForUser))
                         {
