@@ -23,7 +23,7 @@ namespace Melretro.PointAdmin.Common.Controls
             {
                 try
                 {
-                    Log.InfoFormat("Incoming baseperm is {0}", ((UInt64)spBasePermission));
+                    Log.InfoFormat("Incoming baseperm is {0}", spBasePermission);
                     
                     // Only checkbox controls carry a permission, so the labels in grpMain are
                     // skipped.
@@ -39,7 +39,7 @@ namespace Melretro.PointAdmin.Common.Controls
                             // the mask. For example, with a bit of 0x4, a mask of 0x6 gives 0x4
                             // and ticks the box, while a mask of 0x2 gives 0 and clears it. A zero
                             // BasePermission would always tick.
-                            chkBox.Checked = ((permBit & (UInt64)spBasePermission) == permBit);
+                            chkBox.Checked = ((permBit & spBasePermission) == permBit);
                         }
                     }
                 }
