@@ -135,15 +135,15 @@ namespace Melretro.PointAdmin.Common
                 try
                 {
                     var containerFormRect = containerForm.Bounds;
-                    var p = containerFormRect.Left + containerFormRect.Width / 2;
-                    var p2 = containerFormRect.Top + containerFormRect.Height / 2;
+                    var x = containerFormRect.Left + containerFormRect.Width / 2;
+                    var y = containerFormRect.Top + containerFormRect.Height / 2;
 
                     // need to adjust "center" cursor size as the top left corner of these two windows
-                    p -= form.Width / 2;
-                    p2 -= form.Height / 2;
+                    x -= form.Width / 2;
+                    y -= form.Height / 2;
 
-                    Log.InfoFormat("Setting form position to X:{0}  Y:{1}", p.ToString(), p2.ToString());
-                    form.Location = new Point(p, p2);
+                    Log.InfoFormat("Setting form position to X:{0}  Y:{1}", x.ToString(), y.ToString());
+                    form.Location = new Point(x, y);
                 }
                 catch (Exception fail)
                 {
