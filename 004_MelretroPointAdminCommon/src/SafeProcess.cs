@@ -67,7 +67,7 @@ namespace Melretro.PointAdmin.Common
                     {
                         Log.InfoFormat("LaunchAndCaptureOutput: \"{0}\" {1}", sPathToExe, sArgs);
                         outputFile = Path.GetTempFileName();
-                        string shortOutPutFile = Path.GetFileName(outputFile);
+                        string shortOutputFile = Path.GetFileName(outputFile);
                         runFile = Path.GetTempFileName();
                         // Path.GetTempFileName creates an empty .tmp file. Only its base name is
                         // reused here for the .cmd script, so that .tmp file is deleted.
@@ -77,7 +77,7 @@ namespace Melretro.PointAdmin.Common
                         // The output file is named without its directory, so the redirect only
                         // resolves because the working directory is set to the temp path below.
                         // "2<&1" duplicates standard error into the same file as standard output.
-                        string cmd = string.Format("\"{0}\" {1} > {2} 2<&1", sPathToExe, sArgs, shortOutPutFile);
+                        string cmd = string.Format("\"{0}\" {1} > {2} 2<&1", sPathToExe, sArgs, shortOutputFile);
 
                         StreamWriter w = new StreamWriter(runFile);
                         w.WriteLine(cmd);
@@ -93,7 +93,7 @@ namespace Melretro.PointAdmin.Common
                         Process p = new Process();
                         p.StartInfo = startInfo;
 
-                        DateTime now = DateTime.Now;
+                        DateTime startTime = DateTime.Now;
                         p.Start();
                         // Polls once a second, so a finished command still costs up to one extra
                         // second. The timeout is checked only after each sleep, so it can overrun
@@ -107,11 +107,11 @@ namespace Melretro.PointAdmin.Common
                                 break;
                             }
 
-                            TimeSpan total = DateTime.Now.Subtract(now);
+                            TimeSpan total = DateTime.Now.Subtract(startTime);
                             Log.Info("\r\nWaiting for command to complete - total minutes waited so far: " + total.TotalMinutes.ToString());
                             if (total.TotalSeconds > nTimeoutSeconds)
                             {
-                                Log.Info("Timed out waiting for command to complete - start time " + now.ToString());
+                                Log.Info("Timed out waiting for command to complete - start time " + startTime.ToString());
                                 // Kill ends cmd.exe only. A child started by the batch file can
                                 // keep running and keep the output file open. The three-second
                                 // pause gives the process time to finish exiting before HasExited
