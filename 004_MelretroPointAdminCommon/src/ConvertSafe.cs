@@ -95,16 +95,16 @@ namespace Melretro.PointAdmin.Common
       /// Maps a specified string value to its enumerator constant value
       /// </summary>
       /// <param name="value">String to convert to enum value.</param>
-      /// <param name="EnumValue">Type of the Enum</param>
+      /// <param name="EnumType">Type of the Enum</param>
       /// <param name="DoStringCorrection">Lower case and trim the two strings before compare.</param>
       /// <param name="DefaultVal">Value to return if the value is not found in the enumeration.</param>
       /// <returns></returns>
-      public static int StringToEnum(string value, Type EnumValue, bool DoStringCorrection, int DefaultVal)
+      public static int StringToEnum(string value, Type EnumType, bool DoStringCorrection, int DefaultVal)
       {
          // Both arrays are sorted by value, so index i pairs a name with its value. The cast needs
          // an int-based enum. A null value throws.
-         string[] EnumStrings = Enum.GetNames(EnumValue);
-         int[] EnumInts = (int[])Enum.GetValues(EnumValue);
+         string[] EnumStrings = Enum.GetNames(EnumType);
+         int[] EnumInts = (int[])Enum.GetValues(EnumType);
 
          if (DoStringCorrection) {
             for (int i = 0; i < EnumInts.Length; i++) {
