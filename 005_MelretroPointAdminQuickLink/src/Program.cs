@@ -9,7 +9,7 @@ namespace Melretro.PointAdmin.QuickLink
 
 	static class Program
 	{
-        // this gets set to the main form's reference, shortly after it is opened. It is typed:
+        // this gets set to the main form's reference, shortly after it is opened.
         // LoadUrls reads the links through TheForm.LoadAllLinks.
 		public static QuickLinkMainForm TheForm;
 

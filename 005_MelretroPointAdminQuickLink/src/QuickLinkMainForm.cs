@@ -720,7 +720,7 @@ namespace Melretro.PointAdmin.QuickLink
             // links.
             int count = Convert.ToInt32(AppSettings.GetSetting("URLs.Count", "0"));
 
-            // 1106 The URL's xml starts at 1, not at 0
+            // The URL's xml starts at 1, not at 0
             for (int i = 1; i <= count; i++)
             {
                 // The SharePointVersion filter applies only when checkSpVersion is set, the entry
@@ -790,7 +790,6 @@ namespace Melretro.PointAdmin.QuickLink
             // timer starts.
             tmrStart.Enabled = false;
 
-            // 1106
             siteBrowser.AllowedSpObjectTypes = SpObjectTypesEnum.SpSite | SpObjectTypesEnum.SpWeb;
             siteBrowser.LoadTreeviewFromSettings();
         }
@@ -996,7 +995,6 @@ namespace Melretro.PointAdmin.QuickLink
         // When a browser tab is closed, remove it from the splitcontainer
         private void tabMain_TabItemClose(object sender, TabStripActionEventArgs e)
         {
-            // 1104 Get the current selected tab.  Fix scenario where cancel was getting called under wrong circumstances.
             Logging.LogInfo("Closing tab item ");
             // The tab being closed is found by hit-testing the current mouse position in tabMain
             // client coordinates, not by reading the event arguments. If the pointer is not over a
