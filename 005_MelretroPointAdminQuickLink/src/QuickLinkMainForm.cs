@@ -614,7 +614,7 @@ namespace Melretro.PointAdmin.QuickLink
                 bool addIt = true;
                 try
                 {
-                    bool isinCa = false;
+                    bool isSiteColl = false;
                     bool isinCaoMain = false;
                     bool isinSSP = false;
                     bool ismainscreen = false;
@@ -639,7 +639,7 @@ namespace Melretro.PointAdmin.QuickLink
                                 // "ssp/admin".
                                 isinCaoMain = siteBrowser.SelectedTitle.ToLower().IndexOf("central administration") >= 0;
                                 isinSSP = siteBrowser.SelectedUrl.ToLower().IndexOf("ssp/admin") >= 0;
-                                isinCa = selectedObjectType == SpObjectTypesEnum.SpSite;
+                                isSiteColl = selectedObjectType == SpObjectTypesEnum.SpSite;
 
                                 if (isinCaoMain)
                                 {
@@ -649,7 +649,7 @@ namespace Melretro.PointAdmin.QuickLink
                                 {
                                     addIt = lvi.Type == "SSP Admin";
                                 }
-                                else if (isinCa)
+                                else if (isSiteColl)
                                 {
                                     addIt = lvi.Type == "Site" || lvi.Type == "Site Collection";
                                 }
@@ -728,8 +728,8 @@ namespace Melretro.PointAdmin.QuickLink
                 // matched as a substring of the stored text. For example, a selected version of
                 // "12.0.4518.1016" gives Major 12 and keeps an entry whose SharePointVersion
                 // contains "12". new Version throws on text it cannot parse.
-                string keyAssem = XmlSettings.MakeKey("URLs", i, "SharePointVersion");
-                string spVersion = AppSettings.GetSetting(keyAssem, string.Empty);
+                string sKey = XmlSettings.MakeKey("URLs", i, "SharePointVersion");
+                string spVersion = AppSettings.GetSetting(sKey, string.Empty);
                 if (checkSpVersion)
                 {
                     if (!string.IsNullOrEmpty(spVersion))
@@ -744,23 +744,23 @@ namespace Melretro.PointAdmin.QuickLink
                         }
                     }
                 }
-                keyAssem = XmlSettings.MakeKey("URLs", i, "Type");
-                string sType = AppSettings.GetSetting(keyAssem, string.Empty);
+                sKey = XmlSettings.MakeKey("URLs", i, "Type");
+                string sType = AppSettings.GetSetting(sKey, string.Empty);
                 // An entry with an empty Type is skipped. So is an entry whose Caption or URL is
                 // empty. Keywords is stored in Description, which is what the search matches
                 // against.
                 if (sType != string.Empty)
                 {
-                    keyAssem = XmlSettings.MakeKey("URLs", i, "Group");
-                    string sGroup = AppSettings.GetSetting(keyAssem, string.Empty);
-                    keyAssem = XmlSettings.MakeKey("URLs", i, "Caption");
-                    string sCaption = AppSettings.GetSetting(keyAssem, string.Empty);
+                    sKey = XmlSettings.MakeKey("URLs", i, "Group");
+                    string sGroup = AppSettings.GetSetting(sKey, string.Empty);
+                    sKey = XmlSettings.MakeKey("URLs", i, "Caption");
+                    string sCaption = AppSettings.GetSetting(sKey, string.Empty);
 
-                    keyAssem = XmlSettings.MakeKey("URLs", i, "URL");
-                    string sUrl = AppSettings.GetSetting(keyAssem, string.Empty);
+                    sKey = XmlSettings.MakeKey("URLs", i, "URL");
+                    string sUrl = AppSettings.GetSetting(sKey, string.Empty);
 
-                    keyAssem = XmlSettings.MakeKey("URLs", i, "Keywords");
-                    string sKeywords = AppSettings.GetSetting(keyAssem, string.Empty);
+                    sKey = XmlSettings.MakeKey("URLs", i, "Keywords");
+                    string sKeywords = AppSettings.GetSetting(sKey, string.Empty);
                     if ( (sCaption.Length > 0) && (sUrl.Length > 0) )
                     {
                         LinkListViewItem ni = new LinkListViewItem();
@@ -1000,10 +1000,10 @@ namespace Melretro.PointAdmin.QuickLink
             // client coordinates, not by reading the event arguments. If the pointer is not over a
             // tab, nothing is removed.
             Point pointOnScreen = Control.MousePosition;
-            Point pointOnClient = new Point(pointOnScreen.X, Control.MousePosition.Y);
-            Point pointOnDesktop = tabMain.PointToClient(pointOnClient);
+            Point pointOnDesktop = new Point(pointOnScreen.X, Control.MousePosition.Y);
+            Point pointOnClient = tabMain.PointToClient(pointOnDesktop);
 
-            TabItem closingTab = tabMain.HitTest(pointOnDesktop.X, pointOnDesktop.Y);
+            TabItem closingTab = tabMain.HitTest(pointOnClient.X, pointOnClient.Y);
 
             if (closingTab != null)
             {
@@ -1092,17 +1092,17 @@ namespace Melretro.PointAdmin.QuickLink
             if (FarmSelected() ||
                 !IsInObject(lvi))
             {
-                string msg3 = lvi.Type;
+                string sNodeKind = lvi.Type;
                 switch (lvi.Type)
                 {
                     case "Central Admin":
-                        msg3 = "Central Administration site";
+                        sNodeKind = "Central Administration site";
                         break;
                     case "SSP Admin":
-                        msg3 = "Shared Services (SSP) site";
+                        sNodeKind = "Shared Services (SSP) site";
                         break;
                 }
-                Messaging.ShowInformation(string.Format("Please select a {0} from the tree on the left.", msg3));
+                Messaging.ShowInformation(string.Format("Please select a {0} from the tree on the left.", sNodeKind));
             }
             else
             {
