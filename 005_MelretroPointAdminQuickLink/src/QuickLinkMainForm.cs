@@ -1242,7 +1242,7 @@ namespace Melretro.PointAdmin.QuickLink
 
         }
 
-        private void buttonX1_Click(object sender, EventArgs e)
+        private void buttonX_Go_Click(object sender, EventArgs e)
         {
             // The search text is taken only on Go or Enter, so typing alone does not filter.
             m_searchText = txtFilterCommand.Text;
@@ -1255,7 +1255,7 @@ namespace Melretro.PointAdmin.QuickLink
         {
             if (e.KeyCode == Keys.Return)
             {
-                buttonX1_Click(null, null);
+                buttonX_Go_Click(null, null);
                 // Marks Enter as handled once the search has run.
                 e.Handled = true;
             }
@@ -1615,7 +1615,7 @@ namespace Melretro.PointAdmin.QuickLink
             this.buttonX_Go.Name = "buttonX_Go";
             this.buttonX_Go.Size = new System.Drawing.Size(24, 24);
             this.buttonX_Go.TabIndex = 40;
-            this.buttonX_Go.Click += new System.EventHandler(this.buttonX1_Click);
+            this.buttonX_Go.Click += new System.EventHandler(this.buttonX_Go_Click);
             // 
             // txtFilterCommand
             // 
