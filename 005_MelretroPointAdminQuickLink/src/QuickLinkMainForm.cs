@@ -1012,7 +1012,7 @@ namespace Melretro.PointAdmin.QuickLink
                 {
                     // The browser control is taken out of Panel2 before the tab is removed, so it
                     // no longer covers the other browsers, and is released.
-                    splitContainer1.Panel2.Controls.Remove((Control)wb);
+                    splitContainer1.Panel2.Controls.Remove(wb);
                     wb.Dispose();
                 }
 
@@ -1074,8 +1074,7 @@ namespace Melretro.PointAdmin.QuickLink
         }
         private bool FarmSelected()
         {
-            bool farmSelected = (siteBrowser.SelectedObjectType == SpObjectTypesEnum.SpFarm);
-            return farmSelected;
+            return (siteBrowser.SelectedObjectType == SpObjectTypesEnum.SpFarm);
         }
         private void btnNavigate_Click(object sender, System.EventArgs e)
         {
