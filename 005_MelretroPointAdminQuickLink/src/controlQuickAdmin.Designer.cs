@@ -106,7 +106,7 @@ namespace Melretro.PointAdmin.QuickLink
             this.listViewEx_SearchResults.UseCompatibleStateImageBehavior = false;
             this.listViewEx_SearchResults.View = System.Windows.Forms.View.Details;
             this.listViewEx_SearchResults.DrawSubItem += new System.Windows.Forms.DrawListViewSubItemEventHandler(this.listViewEx_SearchResults_DrawSubItem);
-            this.listViewEx_SearchResults.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listViewExl_MouseClick);
+            this.listViewEx_SearchResults.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listViewEx_MouseClick);
             this.listViewEx_SearchResults.SizeChanged += new System.EventHandler(this.listViewEx_SearchResults_SizeChanged);
             this.columnHeader36.Text = "Link";
             this.columnHeader36.Width = 250;
@@ -244,8 +244,8 @@ namespace Melretro.PointAdmin.QuickLink
             list.UseCompatibleStateImageBehavior = false;
             list.View = System.Windows.Forms.View.Details;
             list.DrawItem += new System.Windows.Forms.DrawListViewItemEventHandler(this.listViewEx_DrawItem);
-            list.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listViewExl_MouseClick);
-            list.SizeChanged += new System.EventHandler(this.listViewExl_SizeChanged);
+            list.MouseClick += new System.Windows.Forms.MouseEventHandler(this.listViewEx_MouseClick);
+            list.SizeChanged += new System.EventHandler(this.listViewEx_SizeChanged);
             group.Controls.Add(list);
             group.ExpandOnTitleClick = true;
             group.Size = new System.Drawing.Size(340, 32 + 18 * nRows);

@@ -184,9 +184,9 @@ namespace Melretro.PointAdmin.QuickLink
         /// <summary>
         /// Handlers are combined with +=, in the same way as the link clicked handlers.
         /// </summary>
-        public void RegisterSearchClosedDelegate(SearchClosed lc)
+        public void RegisterSearchClosedDelegate(SearchClosed sc)
         {
-            this.m_SearchClosedDelegate += lc;
+            this.m_SearchClosedDelegate += sc;
         }
 
         /// <summary>
@@ -922,7 +922,7 @@ namespace Melretro.PointAdmin.QuickLink
         /// Uses the first selected item, which the click has just selected. The selection is
         /// cleared afterwards so the same link can be clicked again.
         /// </summary>
-        private void listViewExl_MouseClick(object sender, MouseEventArgs e)
+        private void listViewEx_MouseClick(object sender, MouseEventArgs e)
         {
             DevComponents.DotNetBar.Controls.ListViewEx lvex = (DevComponents.DotNetBar.Controls.ListViewEx)sender;
             LinkListViewItem lvi = null;
@@ -983,7 +983,7 @@ namespace Melretro.PointAdmin.QuickLink
         /// Keeps the single column 8 pixels narrower than the list's client area. A list 300 px
         /// wide gets a 292 px column.
         /// </summary>
-        private void listViewExl_SizeChanged(object sender, EventArgs e)
+        private void listViewEx_SizeChanged(object sender, EventArgs e)
         {
             DevComponents.DotNetBar.Controls.ListViewEx lvex = (DevComponents.DotNetBar.Controls.ListViewEx)sender;
             lvex.Columns[0].Width = lvex.ClientRectangle.Width - 8;
