@@ -268,7 +268,7 @@ namespace Melretro.PointAdmin.QuickLink
                     controlQuickAdmin1.ListViewSCGalleries.Items.Clear();
 
                     controlQuickAdmin1.ListViewCAOBackupAndRestore.Items.Clear();
-                    controlQuickAdmin1.ListViewCAOContectDeployment.Items.Clear();
+                    controlQuickAdmin1.ListViewCAOContentDeployment.Items.Clear();
                     controlQuickAdmin1.ListViewCAODataConfiguration.Items.Clear();
                     controlQuickAdmin1.ListViewCAOGlobalConfiguration.Items.Clear();
                     controlQuickAdmin1.ListViewCAOLoggingAndReporting.Items.Clear();
@@ -456,7 +456,7 @@ namespace Melretro.PointAdmin.QuickLink
                                 else if (group == "CONTENT DEPLOYMENT")
                                 {
                                     cao = true;
-                                    controlQuickAdmin1.ListViewCAOContectDeployment.Items.Add(item); 
+                                    controlQuickAdmin1.ListViewCAOContentDeployment.Items.Add(item); 
                                 }
                                 else if (group == "SHAREPOINT WEB APPLICATION MANAGEMENT")
                                 {

@@ -116,7 +116,7 @@ namespace Melretro.PointAdmin.QuickLink
         private DevComponents.DotNetBar.Controls.ListViewEx listViewEx_CAMWorkflowManagement;
         private ColumnHeader columnHeader26;
         private DevComponents.DotNetBar.ExpandablePanel expandablePanel_ContentDeployment;
-        private DevComponents.DotNetBar.Controls.ListViewEx listViewEx_CAOContectDeployment;
+        private DevComponents.DotNetBar.Controls.ListViewEx listViewEx_CAOContentDeployment;
         private ColumnHeader columnHeader18;
         private DevComponents.DotNetBar.PanelEx panelEx_SC;
         private TableLayoutPanel tableLayoutPanel5;
@@ -448,11 +448,11 @@ namespace Melretro.PointAdmin.QuickLink
                 return listViewEx_CAOBackupAndRestore;
             }
         }
-        public DevComponents.DotNetBar.Controls.ListViewEx ListViewCAOContectDeployment
+        public DevComponents.DotNetBar.Controls.ListViewEx ListViewCAOContentDeployment
         {
             get
             {
-                return listViewEx_CAOContectDeployment;
+                return listViewEx_CAOContentDeployment;
             }
         }
         public DevComponents.DotNetBar.Controls.ListViewEx ListViewCAODataConfiguration
