@@ -18,10 +18,10 @@ namespace Melretro.PointAdmin.QuickLink
             cboType.Items.AddRange(new object[] { "Site", "Site Collection", "Central Admin", "SSP Admin" });
             cboType.SelectedIndex = 0;
             // Hooked up only after SelectedIndex is set, so setting it does not end an edit.
-            cboType.SelectedIndexChanged += new EventHandler(control_SelectedValueChanged);
+            cboType.SelectedIndexChanged += new EventHandler(cboType_SelectedIndexChanged);
         }
 
-        private void control_SelectedValueChanged(object sender, EventArgs e)
+        private void cboType_SelectedIndexChanged(object sender, EventArgs e)
         {
             lvw.EndEditing(true);
         }
@@ -45,8 +45,8 @@ namespace Melretro.PointAdmin.QuickLink
                 }
 
                 byte[] data = client.DownloadData(txtURLPage.Text);
-                UTF8Encoding AsciiString = new UTF8Encoding();
-                sHTML = AsciiString.GetString(data);
+                UTF8Encoding utf8 = new UTF8Encoding();
+                sHTML = utf8.GetString(data);
                 _retval = true;
             }
             catch (WebException we)
@@ -105,7 +105,7 @@ namespace Melretro.PointAdmin.QuickLink
         /// <summary>
         /// Parsing stops at end of input or at the closing html tag; anything after it is ignored.
         /// </summary>
-        private List<Link> GetHrefs(string s, string sSite)
+        private List<Link> GetHrefs(string sHTML, string sSite)
         {
             List<Link> retVal = new List<Link>();
 
@@ -119,7 +119,7 @@ namespace Melretro.PointAdmin.QuickLink
             p.bCompressWhiteSpaceBeforeTag = true;
             p.bAutoMarkClosedTagsWithParamsAsOpen = false; // <table param='blah'> becomes fully open
 
-            p.Init(s);
+            p.Init(sHTML);
 
             while (true) // we are parsing HTML in a loop
             {
@@ -131,11 +131,11 @@ namespace Melretro.PointAdmin.QuickLink
 
                 if (oChunk.sTag == "a")
                 {
-                    string content = oChunk.GetParamValue("href") ?? string.Empty;
+                    string href = oChunk.GetParamValue("href") ?? string.Empty;
                     bool isValid = true;
                     // With the box checked, the href must contain the site between slashes, e.g.
                     // "/Docs/" for site "Docs".
-                    if (chkRequireSite.Checked && content.IndexOf("/" + sSite + "/") < 0)
+                    if (chkRequireSite.Checked && href.IndexOf("/" + sSite + "/") < 0)
                     {
                         isValid = false;
                     }
@@ -158,23 +158,23 @@ namespace Melretro.PointAdmin.QuickLink
                             // and hrefs of one character or less, such as "/".
                             if (anchor.IndexOf("\t") < 0)
                             {
-                                if (content.IndexOf("#") < 0)
+                                if (href.IndexOf("#") < 0)
                                 {
-                                    if (content.IndexOf("javascript") < 0)
+                                    if (href.IndexOf("javascript") < 0)
                                     {
-                                        if (content.Length > 1)
+                                        if (href.Length > 1)
                                         {
-                                            Trace.WriteLine(content + "  " + anchor);
-                                            string val = content;
+                                            Trace.WriteLine(href + "  " + anchor);
+                                            string url = href;
                                             if (chkRequireSite.Checked)
                                             {
                                                 // Cuts up to the end of the site segment:
                                                 // "/Docs/_layouts/user.aspx" or
                                                 // "http://host/Docs/_layouts/user.aspx" with site
                                                 // "Docs" becomes "/_layouts/user.aspx".
-                                                val = content.Substring(content.IndexOf("/" + sSite + "/") + sSite.Length + 1);
+                                                url = href.Substring(href.IndexOf("/" + sSite + "/") + sSite.Length + 1);
                                             }
-                                            retVal.Add(new Link(val, anchor));
+                                            retVal.Add(new Link(url, anchor));
                                         }
                                     }
                                 }
