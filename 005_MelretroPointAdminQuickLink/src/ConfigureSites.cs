@@ -35,13 +35,13 @@ namespace Melretro.PointAdmin.QuickLink
             SiteNode sn = tvw.SelectedNode as SiteNode;
             if (sn != null)
             {
-                SpObjectBrowser aps = new SpObjectBrowser(SpObjectTypesEnum.SPWeb, this);
-                DialogResult result = aps.ShowDialog(this);
+                SpObjectBrowser browser = new SpObjectBrowser(SpObjectTypesEnum.SPWeb, this);
+                DialogResult result = browser.ShowDialog(this);
                 if (result == DialogResult.OK)
                 {
                     SiteNode snNew = new SiteNode(false);
-                    snNew.URL = aps.SelectedUrl;
-                    snNew.Text = aps.SelectedTitle;
+                    snNew.URL = browser.SelectedUrl;
+                    snNew.Text = browser.SelectedTitle;
                     this.AddNode(sn, snNew);
                 }
             }
@@ -120,10 +120,10 @@ namespace Melretro.PointAdmin.QuickLink
 
         private bool IsAcceptableDrop(SiteNode sn)
         {
-            bool b = false;
+            bool bAcceptable = false;
             if (sn.IsFolder)
-                b = true;
-            return b;
+                bAcceptable = true;
+            return bAcceptable;
         }
 
         /// <summary>
@@ -322,22 +322,22 @@ namespace Melretro.PointAdmin.QuickLink
 
         private void tvw_BeforeLabelEdit(object sender, NodeLabelEditEventArgs e)
         {
-            bool b = true;
-            string label = e.Node.Name;
+            bool bCancel = true;
+            string name = e.Node.Name;
             SiteNode sn = e.Node as SiteNode;
-            if (label != null)
+            if (name != null)
             {
                 if (sn.IsFolder == false)
                 {
-                    b = false;
+                    bCancel = false;
                 }
                 else
                 {
                     if (SiteNode.IsRootNode(sn) == false)
-                        b = false;
+                        bCancel = false;
                 }
             }
-            e.CancelEdit = b;
+            e.CancelEdit = bCancel;
         }
 
         private void tvw_DragDrop(object sender, DragEventArgs e)
