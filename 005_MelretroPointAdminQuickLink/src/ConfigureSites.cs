@@ -35,7 +35,7 @@ namespace Melretro.PointAdmin.QuickLink
             SiteNode sn = tvw.SelectedNode as SiteNode;
             if (sn != null)
             {
-                SpObjectBrowser browser = new SpObjectBrowser(SpObjectTypesEnum.SPWeb, this);
+                SpObjectBrowser browser = new SpObjectBrowser(SpObjectTypesEnum.SpWeb, this);
                 DialogResult result = browser.ShowDialog(this);
                 if (result == DialogResult.OK)
                 {
