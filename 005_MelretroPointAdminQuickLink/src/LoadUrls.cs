@@ -395,7 +395,7 @@ namespace Melretro.PointAdmin.QuickLink
 
                         if (comp.Text == sel.Text)
                         {
-                            // same sharepoint version, can insert here
+                            // same type, can insert here
                             place = i + 1;
                             break;
                         }
