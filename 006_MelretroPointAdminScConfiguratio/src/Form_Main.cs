@@ -56,7 +56,7 @@ namespace Melretro.PointAdmin.ScConfiguration
         private System.Windows.Forms.Panel panelBottom;
         private System.Windows.Forms.ImageList imageList1;
         private SiteBrowserUserControl siteBrowser;
-        private bool _TooManyDatabasesWarningDisplayed = false;
+        private bool _TooManySiteCollectionsWarningAccepted = false;
 
         #region Constructor
         /// <summary>
@@ -195,17 +195,17 @@ namespace Melretro.PointAdmin.ScConfiguration
                             out snapIndex));
 
 
-                    // Despite its name, bCanSaveSnapshot is true when this snapshot's key has
-                    // already been saved, and the menu item below is enabled only when it is
-                    // false. The result is one save per snapshot key per session.
-                    bool bCanSaveSnapshot = false;
+                    // bSnapshotSaved is true when this snapshot's key has already been saved,
+                    // and the menu item below is enabled only when it is false. The result is one
+                    // save per snapshot key per session.
+                    bool bSnapshotSaved = false;
                     if (this.compareControl.SavedSnapshots.ContainsKey(this.siteBrowser.SelectedNode.SpGuid))
                     {
-                        bCanSaveSnapshot = this.SnapshotsBeenSaved.Contains(this.compareControl.SavedSnapshots[this.siteBrowser.SelectedNode.SpGuid].MakeKey());
+                        bSnapshotSaved = this.SnapshotsBeenSaved.Contains(this.compareControl.SavedSnapshots[this.siteBrowser.SelectedNode.SpGuid].MakeKey());
                     }
                     this.ctxMnuScSaveSnapshot.Enabled = (this.siteBrowser.SelectedObjectType == SpObjectTypesEnum.otSiteColl)
                                                         && (this.compareControl.SavedSnapshots.ContainsKey(this.siteBrowser.SelectedNode.SpGuid))
-                                                        && (!bCanSaveSnapshot);
+                                                        && (!bSnapshotSaved);
 
                     bool bEnableRefresh = false;
                     int index = 0;
@@ -459,11 +459,11 @@ namespace Melretro.PointAdmin.ScConfiguration
         bool ExcessiveCompareCountCheck(int additional)
         {
             bool ContinueProcessing = true;
-            if ((this.compareControl.AllSnapshots.Count + additional) >= 25 && !_TooManyDatabasesWarningDisplayed)
+            if ((this.compareControl.AllSnapshots.Count + additional) >= 25 && !_TooManySiteCollectionsWarningAccepted)
             {
                 // The flag and the return value are both set from the answer, so declining blocks
                 // this add only.
-                _TooManyDatabasesWarningDisplayed = ContinueProcessing = (Messaging.ShowConfirmation(string.Format(ProductConstants.WarningTooManyDatabases, 25)) == DialogResult.Yes) ? true : false;
+                _TooManySiteCollectionsWarningAccepted = ContinueProcessing = (Messaging.ShowConfirmation(string.Format(ProductConstants.WarningTooManySiteCollections, 25)) == DialogResult.Yes) ? true : false;
             }
             return ContinueProcessing;
         }
@@ -472,13 +472,13 @@ namespace Melretro.PointAdmin.ScConfiguration
         {
             // Every column gets the same value of 35 before the list view is copied; the same
             // setup is used in menuFileExportToClipboard_Click.
-            int iAttributes = 0;
-            int[] UnrequestedColumns = new int[this.compareControl.lvwComparison.Columns.Count];
-            for (; iAttributes < UnrequestedColumns.Length; iAttributes++)
+            int iColumn = 0;
+            int[] columnWidths = new int[this.compareControl.lvwComparison.Columns.Count];
+            for (; iColumn < columnWidths.Length; iColumn++)
             {
-                UnrequestedColumns[iAttributes] = 35;
+                columnWidths[iColumn] = 35;
             }
-            ExportToClipboard.CopyListView(ProductConstants.ClipboardHeader, this.compareControl.lvwComparison, UnrequestedColumns, true);
+            ExportToClipboard.CopyListView(ProductConstants.ClipboardHeader, this.compareControl.lvwComparison, columnWidths, true);
          }
 
         void ContextMenuItemHeaderCopyToClipboard_Click(object sender, EventArgs e)
@@ -1290,13 +1290,13 @@ namespace Melretro.PointAdmin.ScConfiguration
 
         void menuFileExportToClipboard_Click(object sender, EventArgs e)
         {
-            int iAttributes = 0;
-            int[] UnrequestedColumns = new int[this.compareControl.lvwComparison.Columns.Count];
-            for (; iAttributes < UnrequestedColumns.Length; iAttributes++)
+            int iColumn = 0;
+            int[] columnWidths = new int[this.compareControl.lvwComparison.Columns.Count];
+            for (; iColumn < columnWidths.Length; iColumn++)
             {
-                UnrequestedColumns[iAttributes] = 35;
+                columnWidths[iColumn] = 35;
             }
-            ExportToClipboard.CopyListView(ProductConstants.ClipboardHeader, this.compareControl.lvwComparison, UnrequestedColumns, false);
+            ExportToClipboard.CopyListView(ProductConstants.ClipboardHeader, this.compareControl.lvwComparison, columnWidths, false);
 
         }
 

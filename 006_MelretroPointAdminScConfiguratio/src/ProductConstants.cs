@@ -31,7 +31,7 @@ namespace Melretro.PointAdmin.ScConfiguration
         /// <summary>
         /// {0}: the number of site collections from which on the user is asked.
         /// </summary>
-        public static string WarningTooManyDatabases = "The comparison would hold {0} or more site collections. Gathering and showing that many can take a long time.\r\n\r\nDo you want to continue?";
+        public static string WarningTooManySiteCollections = "The comparison would hold {0} or more site collections. Gathering and showing that many can take a long time.\r\n\r\nDo you want to continue?";
 
         public static string ClipboardHeader = "Site Collection Configuration comparison";
 

@@ -170,11 +170,11 @@ namespace Melretro.PointAdmin.ScConfiguration
 
             // Context must be a TreeNodeSpObject with a ParentFarm. Otherwise the dereference
             // below throws and is logged by the catch.
-            TreeNodeSpObject  snapshotNode = snapIn.Context as TreeNodeSpObject ;
+            TreeNodeSpObject  siteCollNode = snapIn.Context as TreeNodeSpObject ;
 
             try
             {
-                nSiteCollId = GetSiteCollectionReference(snapshotNode.SpGuid, snapshotNode.Text, snapshotNode.URL, snapshotNode.ParentFarm.SpGuid, snapshotNode.ParentFarm.Text);
+                nSiteCollId = GetSiteCollectionReference(siteCollNode.SpGuid, siteCollNode.Text, siteCollNode.URL, siteCollNode.ParentFarm.SpGuid, siteCollNode.ParentFarm.Text);
 
                 // A site collection ID of 0 signals failure, so the snapshot is not stored.
                 if (nSiteCollId <= 0)
@@ -355,23 +355,23 @@ namespace Melretro.PointAdmin.ScConfiguration
                 {
                     cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@FarmID", DbType.Int32, reader.GetInt32(reader.GetOrdinal("FarmID"))));
 
-                    using (IDataReader sidereader = MelretroSqlCeSupport.ExecuteReader(cmd))
+                    using (IDataReader siteReader = MelretroSqlCeSupport.ExecuteReader(cmd))
                     {
-                        while (sidereader.Read())
+                        while (siteReader.Read())
                         {
                             TreeNodeSpObject node = new TreeNodeSpObject();
                             node.SpObjectType = SpObjectTypesEnum.SiteCollection;
-                            node.Text = sidereader.GetString(sidereader.GetOrdinal("Title"));
-                            node.SpGuid = sidereader.GetString(sidereader.GetOrdinal("SiteCollGUID"));
-                            node.URL = sidereader.GetString(sidereader.GetOrdinal("Url"));
+                            node.Text = siteReader.GetString(siteReader.GetOrdinal("Title"));
+                            node.SpGuid = siteReader.GetString(siteReader.GetOrdinal("SiteCollGUID"));
+                            node.URL = siteReader.GetString(siteReader.GetOrdinal("Url"));
                             node.ToolTipText = node.URL;
                             // Tag holds the SiteCollID, and snapshot nodes hold their SnapshotID.
                             // Callers use these IDs for loading and deleting.
-                            node.Tag = sidereader.GetInt32(sidereader.GetOrdinal("SiteCollID"));
+                            node.Tag = siteReader.GetInt32(siteReader.GetOrdinal("SiteCollID"));
                             node.ImageIndex = 4;
                             tn.Nodes.Add(node);
                             GuiHelpers.HideTreeCheckbox(node);
-                            PopulateSnapshots(sidereader, node);
+                            PopulateSnapshots(siteReader, node);
                         }
                     }
                 }
@@ -424,7 +424,7 @@ namespace Melretro.PointAdmin.ScConfiguration
             {
             try
             {
-                Snapshot livesnap = new Snapshot();
+                Snapshot snap = new Snapshot();
                 using (IDbCommand cmd = new SqlCeCommand("select * from SnapshotNameValues INNER JOIN Snapshots ON SnapshotNameValues.SnapshotID = Snapshots.SnapshotID INNER JOIN SiteCollections ON Snapshots.SiteCollID = SiteCollections.SiteCollID INNER JOIN Farms ON SiteCollections.FarmID = Farms.FarmID WHERE Snapshots.SnapshotID = @SnapshotID", Connection))
                 {
                     cmd.Parameters.Add(MelretroSqlCeSupport.GetParameter("@SnapshotID", DbType.Int32, nSnapshotID));
@@ -437,10 +437,10 @@ namespace Melretro.PointAdmin.ScConfiguration
                             // same on every row of the join because all rows share one SnapshotID.
                             if (nPropCount++ == 0)
                             {
-                                livesnap.DisplayName = reader.GetString(reader.GetOrdinal("Title"));
-                                livesnap.Live = false;
-                                livesnap.SnapshotTime = reader.GetDateTime(reader.GetOrdinal("SnapshotDate"));
-                                livesnap.UniqueId = reader.GetString(reader.GetOrdinal("SiteCollGUID"));
+                                snap.DisplayName = reader.GetString(reader.GetOrdinal("Title"));
+                                snap.Live = false;
+                                snap.SnapshotTime = reader.GetDateTime(reader.GetOrdinal("SnapshotDate"));
+                                snap.UniqueId = reader.GetString(reader.GetOrdinal("SiteCollGUID"));
                             }
 
                             CompareProperty cp = new CompareProperty();
@@ -453,13 +453,13 @@ namespace Melretro.PointAdmin.ScConfiguration
 
                             // Adding two rows with the same property name throws, which skips the
                             // add of the whole snapshot.
-                            livesnap.Properties.Add(cp.PropInternalName, cp);
+                            snap.Properties.Add(cp.PropInternalName, cp);
                         }
                     }
                 }
                 // The snapshot is added even when no rows matched, giving an empty snapshot with
                 // default fields. If an exception occurs, nothing is added.
-                SnapshotsToAdd.Add(livesnap);
+                SnapshotsToAdd.Add(snap);
             }
             catch (System.Exception ex)
             {
