@@ -868,7 +868,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                     string sScUrl = node.URL;
                     // Invoked synchronously; ProgressBar_UpdateText marshals to the UI thread and
                     // returns once the text is shown.
-                    this.m_DelegateUpdateProgressBarText.Invoke("Gathering Configuration", string.Format("Site Collection {0}.", ((TreeNode)node).Text));
+                    this.m_DelegateUpdateProgressBarText.Invoke("Gathering Configuration", string.Format("Site Collection {0}.", node.Text));
                     if (GetSiteCollectionProps(sIpsa, sScUrl, out props))
                     {
                         foreach (CompareProperty cfg in this.compareControl.m_TemplateCfgSnapshotCollection.Properties)
@@ -1002,7 +1002,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                 else
                 {
                     ThreadPool.QueueUserWorkItem(GetSiteCollectionSingleShowConfiguration, this.siteBrowser.SelectedNode);
-                    this.compareControl.ShowGatheringSingle(ProductConstants.ProgressGatherData, ((TreeNode)this.siteBrowser.SelectedNode).Text);
+                    this.compareControl.ShowGatheringSingle(ProductConstants.ProgressGatherData, this.siteBrowser.SelectedNode.Text);
                 }
 
                 
@@ -1069,7 +1069,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                         object[] parm = new object[] { this.siteBrowser.SelectedNode, nNodes };
                         ThreadPool.QueueUserWorkItem(
                           GetFarmInfoJob, parm);
-                        this.compareControl.ShowGatheringSingle(ProductConstants.ProgressGatherData, ((TreeNode)this.siteBrowser.SelectedNode).Text);
+                        this.compareControl.ShowGatheringSingle(ProductConstants.ProgressGatherData, this.siteBrowser.SelectedNode.Text);
                     }
                 }
                 catch (Exception ex)
@@ -1195,7 +1195,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                 // Matching is by display name: when the single view already shows this node, that
                 // snapshot is reused instead of gathering it again. Two site collections with the
                 // same root web title would match here.
-                if (this.compareControl.CurrentSnapshot.DisplayName == (node as TreeNode).Text)
+                if (this.compareControl.CurrentSnapshot.DisplayName == node.Text)
                 {
                     snaps.Add(this.compareControl.CurrentSnapshot);
                     // Posted rather than called directly, and this path skips
