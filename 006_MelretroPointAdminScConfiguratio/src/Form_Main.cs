@@ -327,8 +327,7 @@ namespace Melretro.PointAdmin.ScConfiguration
         #region Comparison Config
         private void SetupCompareControlForSiteColl()
         {
-            ConfigTemplate templ = GetFullPropSet();
-            this.compareControl.InitProperties(templ);
+            this.compareControl.InitProperties(GetFullPropSet());
             return;
         }
 

@@ -446,10 +446,7 @@ namespace Melretro.PointAdmin.ScConfiguration
                             CompareProperty cp = new CompareProperty();
                             cp.PropInternalName = reader.GetString(reader.GetOrdinal("SSPropname"));
 
-                            object propValue = null;
-                            propValue = GetSnapshotValue(reader, ref cp.PropType);
-
-                            cp.PropValue = propValue;
+                            cp.PropValue = GetSnapshotValue(reader, ref cp.PropType);
 
                             // Adding two rows with the same property name throws, which skips the
                             // add of the whole snapshot.
