@@ -844,8 +844,8 @@ namespace Melretro.PointAdmin.SpaceTrends
                 string ipsaURL = string.Empty;
                 Melretro.PointAdmin.Common.IpsaRelated.GetIpsaServiceAddress(siteURL, out ipsaURL);
 
-                Melretro.PointAdmin.Common.SharePointService ero = IWS.GetIpsaWs(ipsaURL, altCreds);
-                long ret = ero.GetSiteCollectionSize(siteURL);
+                Melretro.PointAdmin.Common.SharePointService service = IWS.GetIpsaWs(ipsaURL, altCreds);
+                long ret = service.GetSiteCollectionSize(siteURL);
                 if (ret > LargeSiteSize)
                 blret = true;
 

@@ -219,7 +219,7 @@ namespace Melretro.PointAdmin.SpaceTrends
                             string strListTitle = ndList.Attributes["Title"].Value;
                             // Decides whether sizes come from the Versions service, which counts
                             // history, or from the item's own size field.
-                            bool b = Convert.ToBoolean(ndList.Attributes["EnableVersioning"].Value);
+                            bool bVersionsEnabled = Convert.ToBoolean(ndList.Attributes["EnableVersioning"].Value);
 
                             // in the case that this is a library, capture list GUID
                             sGUID = ndList.Attributes["ID"].Value;
@@ -227,7 +227,7 @@ namespace Melretro.PointAdmin.SpaceTrends
                             Status("Processing document library " + strListTitle);
                             // A failure inside one library is caught in EnumListItems, so the
                             // remaining libraries are still processed.
-                            EnumListItems(sGUID, ls, b, sSiteTitle, strListTitle);
+                            EnumListItems(sGUID, ls, bVersionsEnabled, sSiteTitle, strListTitle);
 
 						} // library
 					} // each list
@@ -246,11 +246,11 @@ namespace Melretro.PointAdmin.SpaceTrends
         private void EnumListItems(string sGUID, Lists ls, bool bVersionsEnabled, string sSiteTitle, string sDocLibTitle)
         {
             // The Versions service sits beside lists.asmx, so its URL comes from a name swap.
-            string v = ls.Url.Replace("lists.asmx", "versions.asmx");
+            string sVersionsUrl = ls.Url.Replace("lists.asmx", "versions.asmx");
 
 
             // set services
-            Versions versionWs = m_builtinWs.GetVersionsWs(v, ParentForm.altCreds);
+            Versions versionWs = m_builtinWs.GetVersionsWs(sVersionsUrl, ParentForm.altCreds);
 
             // create an xml document
             XmlDocument doc = new XmlDocument();
@@ -287,10 +287,10 @@ namespace Melretro.PointAdmin.SpaceTrends
                         return;
 
                     // Get the product absolute url
-                    string strFileDirRef = XmlHelper.GetPropertySafe(ndListItem.Attributes, "ows_ContentType");
+                    string strContentType = XmlHelper.GetPropertySafe(ndListItem.Attributes, "ows_ContentType");
                     string strEncodedAbsUrl = XmlHelper.GetPropertySafe(ndListItem.Attributes, "ows_EncodedAbsUrl");
 
-                    int lVerCount = 1;
+                    int nVerCount = 1;
                     
                     // we seem to encounter many items in the view without a file size. Perhaps this is a problem in CC where the size of the file isn't computed.
 
@@ -299,7 +299,7 @@ namespace Melretro.PointAdmin.SpaceTrends
                     int nFileSizeDisplay = 0;
 
                     // Folders contribute no size; only their URL is logged.
-                    if (strFileDirRef == "Folder")
+                    if (strContentType == "Folder")
                     {
                         Log.InfoFormat("Processing folder: {0}", 
                              XmlHelper.GetPropertySafe(ndListItem.Attributes, "ows_EncodedAbsUrl"));
@@ -317,9 +317,9 @@ namespace Melretro.PointAdmin.SpaceTrends
                             // has versions turned on. We need to use the Versions web service.
 
                             // use the ows_EncodedAbsUrl property as a key, and 
-                            nFileSizeDisplay = GetSizeAllVersions( // also returns count to lVerCount
+                            nFileSizeDisplay = GetSizeAllVersions( // also returns count to nVerCount
                                 XmlHelper.GetPropertySafe(ndListItem.Attributes, "ows_EncodedAbsUrl"),
-                                versionWs, out lVerCount);
+                                versionWs, out nVerCount);
                         }
                         else
                         {
@@ -344,7 +344,7 @@ namespace Melretro.PointAdmin.SpaceTrends
 
                         Status("  Size: {0}  Revisions: {1} Document Library: {2} Filename: {3}  Path {4}",
                             GetFriendlySize(nFileSizeDisplay),
-                            lVerCount.ToString(),
+                            nVerCount.ToString(),
                             sDocLibTitle,
                             filename,
                             strEncodedAbsUrl);
