@@ -48,7 +48,7 @@ namespace Melretro.PointAdmin.SpaceTrends
         private DevComponents.DotNetBar.LabelX labelX2;
         private DevComponents.DotNetBar.Controls.Slider slider1;
         private DevComponents.DotNetBar.LabelX labelX_CountSnapshots;
-        private DevComponents.DotNetBar.Controls.ProgressBarX progressBar_SnaphotProgress;
+        private DevComponents.DotNetBar.Controls.ProgressBarX progressBar_SnapshotProgress;
         private DevComponents.DotNetBar.LabelX labelX_SnapshotInProgress;
 
         public Main_Form()
@@ -98,7 +98,7 @@ namespace Melretro.PointAdmin.SpaceTrends
             this.btnStart.Visible = !threadGather.ThreadRunning;
             this.btnStop.Visible = threadGather.ThreadRunning;
             this.labelX_SnapshotInProgress.Visible = threadGather.ThreadRunning;
-            this.progressBar_SnaphotProgress.Visible = threadGather.ThreadRunning;
+            this.progressBar_SnapshotProgress.Visible = threadGather.ThreadRunning;
             
             this.groupInput.Invalidate();
         }
@@ -887,7 +887,7 @@ namespace Melretro.PointAdmin.SpaceTrends
             this.btnStart = new DevComponents.DotNetBar.ButtonX();
             this.btnStop = new DevComponents.DotNetBar.ButtonX();
             this.labelX_SnapshotInProgress = new DevComponents.DotNetBar.LabelX();
-            this.progressBar_SnaphotProgress = new DevComponents.DotNetBar.Controls.ProgressBarX();
+            this.progressBar_SnapshotProgress = new DevComponents.DotNetBar.Controls.ProgressBarX();
             this.contextMenuListview = new System.Windows.Forms.ContextMenuStrip(this.components);
             this.toolStripMenuDelete = new System.Windows.Forms.ToolStripMenuItem();
             this.splitContainer1 = new System.Windows.Forms.SplitContainer();
@@ -943,7 +943,7 @@ namespace Melretro.PointAdmin.SpaceTrends
             this.groupInput.Controls.Add(this.btnStart);
             this.groupInput.Controls.Add(this.btnStop);
             this.groupInput.Controls.Add(this.labelX_SnapshotInProgress);
-            this.groupInput.Controls.Add(this.progressBar_SnaphotProgress);
+            this.groupInput.Controls.Add(this.progressBar_SnapshotProgress);
             this.groupInput.Dock = System.Windows.Forms.DockStyle.Fill;
             this.groupInput.IsShadowEnabled = true;
             this.groupInput.Location = new System.Drawing.Point(6, 6);
@@ -1078,15 +1078,15 @@ namespace Melretro.PointAdmin.SpaceTrends
             this.labelX_SnapshotInProgress.TabIndex = 22;
             this.labelX_SnapshotInProgress.Text = "Collecting - ";
             // 
-            // progressBar_SnaphotProgress
+            // progressBar_SnapshotProgress
             // 
-            this.progressBar_SnaphotProgress.BackColor = System.Drawing.Color.Transparent;
-            this.progressBar_SnaphotProgress.Location = new System.Drawing.Point(5, 169);
-            this.progressBar_SnaphotProgress.Name = "progressBar_SnaphotProgress";
-            this.progressBar_SnaphotProgress.ProgressType = DevComponents.DotNetBar.eProgressItemType.Marquee;
-            this.progressBar_SnaphotProgress.Size = new System.Drawing.Size(257, 25);
-            this.progressBar_SnaphotProgress.TabIndex = 21;
-            this.progressBar_SnaphotProgress.Text = "progressBarX1";
+            this.progressBar_SnapshotProgress.BackColor = System.Drawing.Color.Transparent;
+            this.progressBar_SnapshotProgress.Location = new System.Drawing.Point(5, 169);
+            this.progressBar_SnapshotProgress.Name = "progressBar_SnapshotProgress";
+            this.progressBar_SnapshotProgress.ProgressType = DevComponents.DotNetBar.eProgressItemType.Marquee;
+            this.progressBar_SnapshotProgress.Size = new System.Drawing.Size(257, 25);
+            this.progressBar_SnapshotProgress.TabIndex = 21;
+            this.progressBar_SnapshotProgress.Text = "progressBarX1";
             // 
             // contextMenuListview
             // 
