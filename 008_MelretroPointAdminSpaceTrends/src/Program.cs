@@ -15,14 +15,11 @@ namespace Melretro.PointAdmin.SpaceTrends
 		[STAThread]
         private static int Main(string[] args)
         {
-			int ExitCode = 0;
             // ToolStartup decides between GUI and command-line mode and calls InterfaceFactory
             // back; its result becomes the process exit code.
-            ExitCode = ToolStartup.ToolMain(args,ProductConstants.productName, ProductConstants.shortProductName,
+            return ToolStartup.ToolMain(args,ProductConstants.productName, ProductConstants.shortProductName,
 	            ProductConstants.productDescription,ProductConstants.supportsCommandLine,
 	            new InterfaceFactoryDelegate(InterfaceFactory));
-
-            return ExitCode;
         }
 
         public static object InterfaceFactory(bool useGUI)

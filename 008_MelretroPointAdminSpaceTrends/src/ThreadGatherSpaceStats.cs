@@ -85,9 +85,8 @@ namespace Melretro.PointAdmin.SpaceTrends
             ThreadRunning = true; // thread safe accessor
 
             object[] parms = new object[1] { oSiteInfo };
-            object[] Args = parms;
             ThreadPool.QueueUserWorkItem(
-                new WaitCallback(GatherSizeStatistics), Args);
+                new WaitCallback(GatherSizeStatistics), parms);
         }
 
         #endregion
