@@ -28,8 +28,7 @@ namespace Melretro.PointAdmin.SpaceTrends
             + "\r\nParameters:\r\n    /arg1:value    /arg2:value";
 
         /// <summary>
-        /// Message text for SQL Server login failure 18456; nothing in the shown files refers to
-        /// it.
+        /// Message text for SQL Server login failure 18456; nothing in Space Trends refers to it.
         /// </summary>
         public static string Error_18456 = 
             "The attempt to connect to the SQL Server failed with error 18456: " +

@@ -20,10 +20,6 @@ namespace Melretro.PointAdmin.SpaceTrends
     {
         #region Browsable, NonSerialized
 
-        /// <summary>
-        /// Sums sizes across every web and document library under a site into m_nTotalSpace, in
-        /// bytes.
-        /// </summary>
         protected static readonly Logger Log = Logger.GetLogger("WebDocLibSpaceUsage");
         #endregion
 
@@ -31,6 +27,9 @@ namespace Melretro.PointAdmin.SpaceTrends
 
         private Main_Form ParentForm;
         private SiteInfo siteInfo;
+        /// <summary>
+        /// The sizes summed across every web and document library under the site, in bytes.
+        /// </summary>
         private long m_nTotalSpace;
         
         #endregion
