@@ -16,13 +16,9 @@ namespace Melretro.PointAdmin.WCAW
         [STAThread]
         static int Main(string[] args)
         {
-            int result = 0;
-
-            result = ToolStartup.ToolMain( args, ProductConstants.productName,
+            return ToolStartup.ToolMain( args, ProductConstants.productName,
                 ProductConstants.shortProductName, ProductConstants.productDescription,
                 ProductConstants.supportsCommandLine, InterfaceFactory);
-
-            return result;
         }
 
         /// <summary>
