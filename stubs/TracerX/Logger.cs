@@ -269,14 +269,3 @@ namespace BBS.TracerX
         #endregion
     }
 }
-
-namespace TracerX
-{
-    /// <summary>
-    /// Stand-in: gives the namespace <c>TracerX</c> a type, so that <c>using TracerX;</c>
-    /// (007 CommandLineHandler.cs) compiles. Nothing uses it.
-    /// </summary>
-    public static class TracerXNamespace
-    {
-    }
-}
