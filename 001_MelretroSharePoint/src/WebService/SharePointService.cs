@@ -2571,7 +2571,7 @@ namespace Melretro.SharePoint.WebService
         /// This method removes the inherited permissions from a directory.
         /// </summary>
         /// <param name="FileName">Directory whose permissions are being updated</param>
-        public static void RemoveInheritablePermissons(string FileName)
+        public static void RemoveInheritablePermissions(string FileName)
         {
             DirectoryInfo dInfo = new DirectoryInfo(FileName);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
@@ -2694,18 +2694,18 @@ namespace Melretro.SharePoint.WebService
         /// and a reflection technique to specify the object type being serialize-therefore we did not need to 
         /// actually pass a type to this function.
         /// </summary>
-        /// <param name="sPobject">Object being serialized</param>
+        /// <param name="oCollection">Object being serialized</param>
         /// <returns>XML string containing the serialized form</returns>
-        private string CollectionToXml(Object sPobject)
+        private string CollectionToXml(Object oCollection)
         {
             string sReturn = string.Empty;
 
             try
             {
                 MemoryStream m = new MemoryStream();
-                XmlSerializer x = new XmlSerializer(sPobject.GetType());
+                XmlSerializer x = new XmlSerializer(oCollection.GetType());
                 XmlTextWriter textWriter = new XmlTextWriter(m, Encoding.UTF8);
-                x.Serialize(textWriter, sPobject);
+                x.Serialize(textWriter, oCollection);
                 m = (MemoryStream)textWriter.BaseStream;
                 sReturn = UTF8ByteArrayToString(m.ToArray());
 
