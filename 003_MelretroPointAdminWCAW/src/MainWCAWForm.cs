@@ -1186,7 +1186,7 @@ namespace Melretro.PointAdmin.WCAW
         }
 
         // go to nodes from workerthread results and get the actual RA's when inheriting, and included computed data
-        private bool GetSelectedRoleAssigments(out SpSecRoleAssignments raOut, out bool bInherits, out TreeNodeSpObject tnSelected)
+        private bool GetSelectedRoleAssignments(out SpSecRoleAssignments raOut, out bool bInherits, out TreeNodeSpObject tnSelected)
         {
             bool bSuccess = false;
             raOut = new SpSecRoleAssignments();
@@ -1218,7 +1218,7 @@ namespace Melretro.PointAdmin.WCAW
                     TreeNodeSpObject tn;
 
                     SpSecRoleAssignments raActual = new SpSecRoleAssignments();
-                    if (GetSelectedRoleAssigments(out raActual, out bIsInherit, out tn))
+                    if (GetSelectedRoleAssignments(out raActual, out bIsInherit, out tn))
                     {
                         // This is the default when the image key matches none of the cases. In
                         // that case pbAccess keeps its previous image.
@@ -1434,7 +1434,7 @@ namespace Melretro.PointAdmin.WCAW
                     SpSecRoleAssignments raActual = new SpSecRoleAssignments();
 
                     TreeNodeSpObject tnSelected; 
-                    if (GetSelectedRoleAssigments(out raActual, out bInherits,out tnSelected))
+                    if (GetSelectedRoleAssignments(out raActual, out bInherits,out tnSelected))
                     {
                         // Success false means the role assignments could not be read for this
                         // object. The details dialog is not opened, and the stored error is shown
