@@ -8,7 +8,7 @@ namespace Melretro.PointAdmin.Common
    /// </summary>
    public class AlternateCredentials
    {
-      #region Enabled PropeRTY
+      #region Enabled Property
       private bool m_bEnabled;
       /// <summary>
       /// Whether alternate credentials are enabled
