@@ -411,12 +411,12 @@ namespace Melretro.PointAdmin.WCAW
 
                     if (tn.SpObjectType == SpObjectTypesEnum.ListItem || tn.SpObjectType == SpObjectTypesEnum.FolderItem) 
                     {
-                        // Item-level owner rules are applied only when the item's base type is not
-                        // 1. The parent list's calculated permissions are read here, so the list
-                        // node must already have had its icon computed, because that is where
-                        // CalculatedEffectiveBasePermissions gets set. Adding list nodes before
-                        // their items keeps this order.
-                        if (RA.BaseType != 1)
+                        // Item-level owner rules are applied only when the item's list is not a
+                        // document library. The parent list's calculated permissions are read here,
+                        // so the list node must already have had its icon computed, because that is
+                        // where CalculatedEffectiveBasePermissions gets set. Adding list nodes
+                        // before their items keeps this order.
+                        if (RA.BaseType != (int)Melretro.SharePoint.Shared.SpListBaseType.DocumentLibrary)
                         {
                             SpSecRoleAssignments raListParent = workerThread.ResultsNodesAndRoleAssignments[RA.ParentListId].RoleAssignments;
 
