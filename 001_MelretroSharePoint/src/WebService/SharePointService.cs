@@ -2587,14 +2587,14 @@ namespace Melretro.SharePoint.WebService
         /// <param name="Account">The SID for security being updated on the directory</param>
         /// <param name="Rights">The rights to be set for the provided account</param>
         /// <param name="Inheritance">Inheritance flags for directory rule setup</param>
-        /// <param name="Propogation">Propogation flags for directory rule setup</param>
+        /// <param name="Propagation">Propagation flags for directory rule setup</param>
         /// <param name="ControlType">Control entry (i.e. allow or deny) for directory rule setup</param>
         public static void AddDirectorySecurity(string FileName, SecurityIdentifier Account, FileSystemRights Rights, 
-            InheritanceFlags Inheritance, PropagationFlags Propogation, AccessControlType ControlType)
+            InheritanceFlags Inheritance, PropagationFlags Propagation, AccessControlType ControlType)
         {
             DirectoryInfo dInfo = new DirectoryInfo(FileName);
             DirectorySecurity dSecurity = dInfo.GetAccessControl();
-            dSecurity.AddAccessRule(new FileSystemAccessRule(Account, Rights, Inheritance, Propogation, ControlType ));
+            dSecurity.AddAccessRule(new FileSystemAccessRule(Account, Rights, Inheritance, Propagation, ControlType ));
             dInfo.SetAccessControl(dSecurity);
         }
 
