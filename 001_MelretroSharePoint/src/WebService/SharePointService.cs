@@ -3270,7 +3270,7 @@ namespace Melretro.SharePoint.WebService
         /// <returns></returns>
         private string GetListUrl(SPList spList)
         {
-            string sParentWebUrl = spList.DefaultViewUrl; // garbage value will be returned if default view is not used.
+            string sListUrl = spList.DefaultViewUrl; // garbage value will be returned if default view is not used.
 
             try
             {
@@ -3300,16 +3300,16 @@ namespace Melretro.SharePoint.WebService
 
 
                 string sWebUrl = spList.ParentWeb.Site.Url;
-                sParentWebUrl = spList.ParentWeb.Site.MakeFullUrl(sListRelativeUrl);
+                sListUrl = spList.ParentWeb.Site.MakeFullUrl(sListRelativeUrl);
                 LoggingWs.LogInfo("Parent Web URL is {0}.  List Default View URL is {1}. Returning full URL {2}", 
-                    sWebUrl, sListRelativeUrl, sParentWebUrl);
+                    sWebUrl, sListRelativeUrl, sListUrl);
             }
             catch (Exception exc)
             {
                 LoggingWs.LogError("Exception occurred: {0}", exc);
             }
 
-            return sParentWebUrl;
+            return sListUrl;
         }
 
         /// <summary>
