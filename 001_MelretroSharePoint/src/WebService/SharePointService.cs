@@ -2690,7 +2690,7 @@ namespace Melretro.SharePoint.WebService
 
 
         /// <summary>
-        /// This function serializes an object into an XML string expression. It uses the XmlSerialier class
+        /// This function serializes an object into an XML string expression. It uses the XmlSerializer class
         /// and a reflection technique to specify the object type being serialize-therefore we did not need to 
         /// actually pass a type to this function.
         /// </summary>
@@ -2721,7 +2721,7 @@ namespace Melretro.SharePoint.WebService
         }
 
         /// <summary>
-        /// This function deserializes an object from an XML string expression. It uses the XmlSerialier class
+        /// This function deserializes an object from an XML string expression. It uses the XmlSerializer class
         /// and a reflection technique to specify the object type being deserialize as part of the class type
         /// being used for the deserialization process.
         /// </summary>
