@@ -607,7 +607,6 @@ namespace Melretro.SharePoint.WebService.Security
                 LoggingWs.LogInfo("GetDomainAndSamAccountNameForAccount account: {0}", sAccount);
 
                 string sDomainName = string.Empty;
-                sGroupSam = string.Empty;
 
                 // sGroupSam is filled in by the split even when the domain turns out to be unknown
                 // and false is returned.
