@@ -594,12 +594,12 @@ namespace Melretro.SharePoint.WebService.Security
         /// </summary>
         /// <param name="sAccount">Sam account name to find domain and sam account name of</param>
         /// <param name="domainOut">Returned: AD domain object of the domain of the account</param>
-        /// <param name="sGroupSam">Returned: the account name less the domain</param>
+        /// <param name="sAccountName">Returned: the account name less the domain</param>
         /// <returns>bool</returns>
-        private bool GetDomainAndSamAccountNameForAccount(string sAccount, out Domain domainOut, out string sGroupSam)
+        private bool GetDomainAndSamAccountNameForAccount(string sAccount, out Domain domainOut, out string sAccountName)
         {
             domainOut = null;
-            sGroupSam = string.Empty;
+            sAccountName = string.Empty;
             bool bRet = false;
 
             try
@@ -608,9 +608,9 @@ namespace Melretro.SharePoint.WebService.Security
 
                 string sDomainName = string.Empty;
 
-                // sGroupSam is filled in by the split even when the domain turns out to be unknown
+                // sAccountName is filled in by the split even when the domain turns out to be unknown
                 // and false is returned.
-                if (SplitNetBiosAccount(sAccount, out sDomainName, out sGroupSam))
+                if (SplitNetBiosAccount(sAccount, out sDomainName, out sAccountName))
                 {
                     //  Get the domain by its name
                     if (!(m_Domains.ContainsKey(sDomainName)))
