@@ -211,7 +211,7 @@ namespace Melretro.PointAdmin.SpaceTrends
                         int nBaseType = Convert.ToInt32(ndList.Attributes["BaseType"].Value);
 
                         // BaseType 1 is the document-library base type; other lists are skipped.
-                        if (nBaseType == 1)
+                        if (nBaseType == (int)SpListBaseType.DocumentLibrary)
                         {
                             // if the list is a document library,  retrieve the 
                             // property-values for the list.
