@@ -317,8 +317,8 @@ namespace Melretro.PointAdmin.WCAW
 
                         UpdateProgressBar(m_nProgress, "Finding trusted domain Windows groups");
 
-                        List<string> domainIndependentUrls = new List<string>();
-                        List<string> domainDependentUrls = new List<string>();
+                        List<string> subsiteUrls = new List<string>();
+                        List<string> listUrls = new List<string>();
 
                         string sResult = string.Empty;
                         for (int i = 0; i < nNumToProcess; i++)
@@ -339,9 +339,9 @@ namespace Melretro.PointAdmin.WCAW
                             // together with the list item switches that apply only to the second
                             // group.
                             if (node.SpObjectType == SpObjectTypesEnum.SPSite || node.SpObjectType == SpObjectTypesEnum.SPWeb)
-                                domainIndependentUrls.Add(node.URL);
+                                subsiteUrls.Add(node.URL);
                             else
-                                domainDependentUrls.Add(node.URL);
+                                listUrls.Add(node.URL);
 
                             nItemsProcessed++;
                         }
@@ -349,7 +349,7 @@ namespace Melretro.PointAdmin.WCAW
                         // The unique-only flag is passed inverted, so the service receives
                         // "include inherited items" rather than "unique items only". The same
                         // inversion is used by GetSharePointListAndListItemsRoleAssignments below.
-                        sResult = m_wsMelretro.GetForeignDomainGroups(domainIndependentUrls.ToArray(), domainDependentUrls.ToArray(), !m_bUniqueListItemsOnly, m_bAnalyzeListItems, m_nMaxListItemsToProcess, m_LoginCandidate);
+                        sResult = m_wsMelretro.GetForeignDomainGroups(subsiteUrls.ToArray(), listUrls.ToArray(), !m_bUniqueListItemsOnly, m_bAnalyzeListItems, m_nMaxListItemsToProcess, m_LoginCandidate);
 
                         SpSecListDomainGroups listGroups = new SpSecListDomainGroups();
                         if (!IpsaRelated.DeserializeObject< SpSecListDomainGroups> (sResult, out listGroups))
