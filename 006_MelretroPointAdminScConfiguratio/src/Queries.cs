@@ -229,7 +229,6 @@ namespace Melretro.PointAdmin.ScConfiguration
                             }
 
                             string sValueColumnName = string.Empty;
-                            cmd = new SqlCeCommand();
                             GetDbType(cp.PropType, out SSDbType, out sValueColumnName);
                             // The value column name comes from GetDbType and is spliced into the
                             // SQL text, so each property type writes to its own column (SSBool,
