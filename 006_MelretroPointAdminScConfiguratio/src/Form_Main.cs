@@ -1268,7 +1268,7 @@ namespace Melretro.PointAdmin.ScConfiguration
 
         private void ExportSetupMenu()
         {
-            // enable export & update our event handling # 5221
+            // enable export & update our event handling
             this.menuFileExport.Visible = true;
             this.menuFile.DropDownOpening += menuFile_DropDownOpening;
             this.menuFileExportAsCsv.Click += menuFileExportAsCsv_Click;
