@@ -5,7 +5,6 @@ using System.Data.SqlServerCe;
 using BBS.TracerX;
 using System.Windows.Forms;
 
-using MyTreeNode = System.Windows.Forms.TreeNode;
 using Microsoft.Win32;
 
 namespace Melretro.PointAdmin.ScConfiguration
