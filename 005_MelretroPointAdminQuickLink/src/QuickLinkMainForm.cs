@@ -11,7 +11,6 @@ using System.Text.RegularExpressions;
 
 using Melretro.SqlAdminToolset.Core;
 using Melretro.PointAdmin.Common;
-using Melretro.PointAdmin.Core;
 using Melretro.PointAdmin.Common.Controls;
 using Melretro.PointAdmin.Common.BaseForms;
 

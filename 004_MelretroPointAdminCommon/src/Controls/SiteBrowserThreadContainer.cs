@@ -1,5 +1,3 @@
-using Melretro.PointAdmin.Common.Protocols;
-using Melretro.PointAdmin.Core;
 using System.Web.Services.Protocols;
 
 namespace Melretro.PointAdmin.Common.Controls
