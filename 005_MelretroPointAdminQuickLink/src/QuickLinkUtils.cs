@@ -24,7 +24,7 @@ namespace Melretro.PointAdmin.QuickLink
 		{
 		}
 
-	}//end ToolStripMenuWithUrl
+	}//end ToolStripMenuItemWithUrl
 
 /*
 	A ToolStripDropDownItem with a Url, menu path and command
