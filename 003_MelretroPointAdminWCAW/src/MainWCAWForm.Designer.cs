@@ -12,15 +12,15 @@ namespace Melretro.PointAdmin.WCAW
         private System.Windows.Forms.Panel panelScope;
         public DevComponents.DotNetBar.TabItem tabConfigurationResults;
         public DevComponents.DotNetBar.TabControlPanel tabControlPanel5;
-        public DevComponents.DotNetBar.TabItem tabComparisonResults;
+        public DevComponents.DotNetBar.TabItem tabAnalysisResults;
         private DevComponents.DotNetBar.PanelEx pnlCollect;
         private Melretro.PointAdmin.Common.Controls.SiteBrowserUserControl siteBrowser;
         private DevComponents.DotNetBar.Controls.GroupPanel groupPanel1;
         private DevComponents.DotNetBar.ButtonX btnAnalyzeSecurity;
         private DevComponents.DotNetBar.Controls.GroupPanel groupPanel4;
         private DevComponents.DotNetBar.Controls.TextBoxX txtLoginCandidate;
-        private DevComponents.DotNetBar.LabelX labelServer;
-        private DevComponents.DotNetBar.ButtonX buttonBrowseServer;
+        private DevComponents.DotNetBar.LabelX labelWindowsUser;
+        private DevComponents.DotNetBar.ButtonX buttonBrowseUser;
         private DevComponents.DotNetBar.ExpandableSplitter expandableSplitterResults;
         private System.Windows.Forms.Panel panelScopeResults;
         private System.Windows.Forms.PictureBox pictureBox3;
@@ -38,11 +38,11 @@ namespace Melretro.PointAdmin.WCAW
         private System.Windows.Forms.PictureBox pictureBox4;
         private DevComponents.DotNetBar.LabelX labelX1;
         private System.Windows.Forms.PictureBox pictureBox1;
-        private DevComponents.DotNetBar.LabelX labelAcceptableIndexes;
+        private DevComponents.DotNetBar.LabelX labelReadOnly;
         private System.Windows.Forms.PictureBox pictureBox2;
-        private DevComponents.DotNetBar.LabelX labelCautionIndexes;
-        private System.Windows.Forms.PictureBox pictureBoxUserDatabases;
-        private DevComponents.DotNetBar.LabelX labelCriticalIndexes;
+        private DevComponents.DotNetBar.LabelX labelModify;
+        private System.Windows.Forms.PictureBox pictureBoxFullControl;
+        private DevComponents.DotNetBar.LabelX labelFullControl;
         private DevComponents.DotNetBar.PanelEx panelEx1;
         private DevComponents.DotNetBar.Controls.GroupPanel groupPanel2;
         private System.Windows.Forms.PictureBox pictureBox6;
@@ -119,8 +119,8 @@ namespace Melretro.PointAdmin.WCAW
 			this.groupPanel1 = new DevComponents.DotNetBar.Controls.GroupPanel();
 			this.pictureBox3 = new System.Windows.Forms.PictureBox();
 			this.txtLoginCandidate = new DevComponents.DotNetBar.Controls.TextBoxX();
-			this.labelServer = new DevComponents.DotNetBar.LabelX();
-			this.buttonBrowseServer = new DevComponents.DotNetBar.ButtonX();
+			this.labelWindowsUser = new DevComponents.DotNetBar.LabelX();
+			this.buttonBrowseUser = new DevComponents.DotNetBar.ButtonX();
 			this.groupPanel4 = new DevComponents.DotNetBar.Controls.GroupPanel();
 			this.groupPanel6 = new DevComponents.DotNetBar.Controls.GroupPanel();
 			this.radioShowOnlyUniquePerms = new DevComponents.DotNetBar.Controls.CheckBoxX();
@@ -161,12 +161,12 @@ namespace Melretro.PointAdmin.WCAW
 			this.pictureBox4 = new System.Windows.Forms.PictureBox();
 			this.labelX1 = new DevComponents.DotNetBar.LabelX();
 			this.pictureBox1 = new System.Windows.Forms.PictureBox();
-			this.labelAcceptableIndexes = new DevComponents.DotNetBar.LabelX();
+			this.labelReadOnly = new DevComponents.DotNetBar.LabelX();
 			this.pictureBox2 = new System.Windows.Forms.PictureBox();
-			this.labelCautionIndexes = new DevComponents.DotNetBar.LabelX();
-			this.pictureBoxUserDatabases = new System.Windows.Forms.PictureBox();
-			this.labelCriticalIndexes = new DevComponents.DotNetBar.LabelX();
-			this.tabComparisonResults = new DevComponents.DotNetBar.TabItem(this.components);
+			this.labelModify = new DevComponents.DotNetBar.LabelX();
+			this.pictureBoxFullControl = new System.Windows.Forms.PictureBox();
+			this.labelFullControl = new DevComponents.DotNetBar.LabelX();
+			this.tabAnalysisResults = new DevComponents.DotNetBar.TabItem(this.components);
 			this.toolTip = new System.Windows.Forms.ToolTip(this.components);
 			this.expandPanelStatus = new DevComponents.DotNetBar.ExpandablePanel();
 			this.btnCancel = new DevComponents.DotNetBar.ButtonX();
@@ -204,7 +204,7 @@ namespace Melretro.PointAdmin.WCAW
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox4)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBoxUserDatabases)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxFullControl)).BeginInit();
 			this.expandPanelStatus.SuspendLayout();
 			this.ctxMenuSiteBrowserTree.SuspendLayout();
 			this.SuspendLayout();
@@ -248,7 +248,7 @@ namespace Melretro.PointAdmin.WCAW
 			this.tabMainConfiguration.TabIndex = 20;
 			this.tabMainConfiguration.TabLayoutType = DevComponents.DotNetBar.eTabLayoutType.FixedWithNavigationBox;
 			this.tabMainConfiguration.Tabs.Add(this.tabConfigurationResults);
-			this.tabMainConfiguration.Tabs.Add(this.tabComparisonResults);
+			this.tabMainConfiguration.Tabs.Add(this.tabAnalysisResults);
 			// 
 			// tabControlPanel2
 			// 
@@ -318,8 +318,8 @@ namespace Melretro.PointAdmin.WCAW
 			this.groupPanel1.Style.TextLineAlignment = DevComponents.DotNetBar.eStyleTextAlignment.Near;
 			this.groupPanel1.Controls.Add(this.pictureBox3);
 			this.groupPanel1.Controls.Add(this.txtLoginCandidate);
-			this.groupPanel1.Controls.Add(this.labelServer);
-			this.groupPanel1.Controls.Add(this.buttonBrowseServer);
+			this.groupPanel1.Controls.Add(this.labelWindowsUser);
+			this.groupPanel1.Controls.Add(this.buttonBrowseUser);
 			this.groupPanel1.IsShadowEnabled = true;
 			this.groupPanel1.Location = new System.Drawing.Point(13, 157);
 			this.groupPanel1.Name = "groupPanel1";
@@ -355,28 +355,28 @@ namespace Melretro.PointAdmin.WCAW
 			this.txtLoginCandidate.Text = "EXAMPLE\\jdoe";
 			this.txtLoginCandidate.WatermarkText = "Enter a Windows user in the format DOMAIN\\username";
 			// 
-			// labelServer
+			// labelWindowsUser
 			// 
-			this.labelServer.AutoSize = true;
-			this.labelServer.BackColor = System.Drawing.Color.Transparent;
-			this.labelServer.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
-			this.labelServer.Location = new System.Drawing.Point(60, 11);
-			this.labelServer.Name = "labelServer";
-			this.labelServer.Size = new System.Drawing.Size(75, 15);
-			this.labelServer.TabIndex = 20;
-			this.labelServer.Text = "Windows user:";
+			this.labelWindowsUser.AutoSize = true;
+			this.labelWindowsUser.BackColor = System.Drawing.Color.Transparent;
+			this.labelWindowsUser.Font = new System.Drawing.Font("Microsoft Sans Serif", 8.25F);
+			this.labelWindowsUser.Location = new System.Drawing.Point(60, 11);
+			this.labelWindowsUser.Name = "labelWindowsUser";
+			this.labelWindowsUser.Size = new System.Drawing.Size(75, 15);
+			this.labelWindowsUser.TabIndex = 20;
+			this.labelWindowsUser.Text = "Windows user:";
 			// 
-			// buttonBrowseServer
+			// buttonBrowseUser
 			// 
-			this.buttonBrowseServer.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
-			this.buttonBrowseServer.BackColor = System.Drawing.Color.White;
-			this.buttonBrowseServer.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
-			this.buttonBrowseServer.Location = new System.Drawing.Point(456, 11);
-			this.buttonBrowseServer.Name = "buttonBrowseServer";
-			this.buttonBrowseServer.Size = new System.Drawing.Size(20, 20);
-			this.buttonBrowseServer.TabIndex = 22;
-			this.buttonBrowseServer.Text = "...";
-			this.buttonBrowseServer.Visible = false;
+			this.buttonBrowseUser.AccessibleRole = System.Windows.Forms.AccessibleRole.PushButton;
+			this.buttonBrowseUser.BackColor = System.Drawing.Color.White;
+			this.buttonBrowseUser.ColorTable = DevComponents.DotNetBar.eButtonColor.OrangeWithBackground;
+			this.buttonBrowseUser.Location = new System.Drawing.Point(456, 11);
+			this.buttonBrowseUser.Name = "buttonBrowseUser";
+			this.buttonBrowseUser.Size = new System.Drawing.Size(20, 20);
+			this.buttonBrowseUser.TabIndex = 22;
+			this.buttonBrowseUser.Text = "...";
+			this.buttonBrowseUser.Visible = false;
 			// 
 			// groupPanel4
 			// 
@@ -613,7 +613,7 @@ namespace Melretro.PointAdmin.WCAW
             | DevComponents.DotNetBar.eBorderSide.Bottom)));
 			this.tabControlPanel5.Style.GradientAngle = 90;
 			this.tabControlPanel5.TabIndex = 2;
-			this.tabControlPanel5.TabItem = this.tabComparisonResults;
+			this.tabControlPanel5.TabItem = this.tabAnalysisResults;
 			// 
 			// panelEx1
 			// 
@@ -1046,11 +1046,11 @@ namespace Melretro.PointAdmin.WCAW
 			this.grpLegend.Controls.Add(this.pictureBox4);
 			this.grpLegend.Controls.Add(this.labelX1);
 			this.grpLegend.Controls.Add(this.pictureBox1);
-			this.grpLegend.Controls.Add(this.labelAcceptableIndexes);
+			this.grpLegend.Controls.Add(this.labelReadOnly);
 			this.grpLegend.Controls.Add(this.pictureBox2);
-			this.grpLegend.Controls.Add(this.labelCautionIndexes);
-			this.grpLegend.Controls.Add(this.pictureBoxUserDatabases);
-			this.grpLegend.Controls.Add(this.labelCriticalIndexes);
+			this.grpLegend.Controls.Add(this.labelModify);
+			this.grpLegend.Controls.Add(this.pictureBoxFullControl);
+			this.grpLegend.Controls.Add(this.labelFullControl);
 			this.grpLegend.Dock = System.Windows.Forms.DockStyle.Bottom;
 			this.grpLegend.IsShadowEnabled = true;
 			this.grpLegend.Location = new System.Drawing.Point(0, 414);
@@ -1089,15 +1089,15 @@ namespace Melretro.PointAdmin.WCAW
 			this.pictureBox1.TabIndex = 71;
 			this.pictureBox1.TabStop = false;
 			// 
-			// labelAcceptableIndexes
+			// labelReadOnly
 			// 
-			this.labelAcceptableIndexes.AutoSize = true;
-			this.labelAcceptableIndexes.BackColor = System.Drawing.Color.Transparent;
-			this.labelAcceptableIndexes.Location = new System.Drawing.Point(37, 50);
-			this.labelAcceptableIndexes.Name = "labelAcceptableIndexes";
-			this.labelAcceptableIndexes.Size = new System.Drawing.Size(54, 15);
-			this.labelAcceptableIndexes.TabIndex = 69;
-			this.labelAcceptableIndexes.Text = "Read Only";
+			this.labelReadOnly.AutoSize = true;
+			this.labelReadOnly.BackColor = System.Drawing.Color.Transparent;
+			this.labelReadOnly.Location = new System.Drawing.Point(37, 50);
+			this.labelReadOnly.Name = "labelReadOnly";
+			this.labelReadOnly.Size = new System.Drawing.Size(54, 15);
+			this.labelReadOnly.TabIndex = 69;
+			this.labelReadOnly.Text = "Read Only";
 			// 
 			// pictureBox2
 			// 
@@ -1109,42 +1109,42 @@ namespace Melretro.PointAdmin.WCAW
 			this.pictureBox2.TabIndex = 67;
 			this.pictureBox2.TabStop = false;
 			// 
-			// labelCautionIndexes
+			// labelModify
 			// 
-			this.labelCautionIndexes.AutoSize = true;
-			this.labelCautionIndexes.BackColor = System.Drawing.Color.Transparent;
-			this.labelCautionIndexes.Location = new System.Drawing.Point(37, 28);
-			this.labelCautionIndexes.Name = "labelCautionIndexes";
-			this.labelCautionIndexes.Size = new System.Drawing.Size(35, 15);
-			this.labelCautionIndexes.TabIndex = 65;
-			this.labelCautionIndexes.Text = "Modify";
+			this.labelModify.AutoSize = true;
+			this.labelModify.BackColor = System.Drawing.Color.Transparent;
+			this.labelModify.Location = new System.Drawing.Point(37, 28);
+			this.labelModify.Name = "labelModify";
+			this.labelModify.Size = new System.Drawing.Size(35, 15);
+			this.labelModify.TabIndex = 65;
+			this.labelModify.Text = "Modify";
 			// 
-			// pictureBoxUserDatabases
+			// pictureBoxFullControl
 			// 
-			this.pictureBoxUserDatabases.BackColor = System.Drawing.Color.Transparent;
-			this.pictureBoxUserDatabases.Image = ((System.Drawing.Image)(resources.GetObject("pictureBoxUserDatabases.Image")));
-			this.pictureBoxUserDatabases.Location = new System.Drawing.Point(16, 6);
-			this.pictureBoxUserDatabases.Name = "pictureBoxUserDatabases";
-			this.pictureBoxUserDatabases.Size = new System.Drawing.Size(16, 16);
-			this.pictureBoxUserDatabases.TabIndex = 63;
-			this.pictureBoxUserDatabases.TabStop = false;
+			this.pictureBoxFullControl.BackColor = System.Drawing.Color.Transparent;
+			this.pictureBoxFullControl.Image = ((System.Drawing.Image)(resources.GetObject("pictureBoxFullControl.Image")));
+			this.pictureBoxFullControl.Location = new System.Drawing.Point(16, 6);
+			this.pictureBoxFullControl.Name = "pictureBoxFullControl";
+			this.pictureBoxFullControl.Size = new System.Drawing.Size(16, 16);
+			this.pictureBoxFullControl.TabIndex = 63;
+			this.pictureBoxFullControl.TabStop = false;
 			// 
-			// labelCriticalIndexes
+			// labelFullControl
 			// 
-			this.labelCriticalIndexes.AutoSize = true;
-			this.labelCriticalIndexes.BackColor = System.Drawing.Color.Transparent;
-			this.labelCriticalIndexes.Location = new System.Drawing.Point(37, 6);
-			this.labelCriticalIndexes.Name = "labelCriticalIndexes";
-			this.labelCriticalIndexes.Size = new System.Drawing.Size(62, 15);
-			this.labelCriticalIndexes.TabIndex = 61;
-			this.labelCriticalIndexes.Text = "Full  Control";
+			this.labelFullControl.AutoSize = true;
+			this.labelFullControl.BackColor = System.Drawing.Color.Transparent;
+			this.labelFullControl.Location = new System.Drawing.Point(37, 6);
+			this.labelFullControl.Name = "labelFullControl";
+			this.labelFullControl.Size = new System.Drawing.Size(62, 15);
+			this.labelFullControl.TabIndex = 61;
+			this.labelFullControl.Text = "Full  Control";
 			// 
-			// tabComparisonResults
+			// tabAnalysisResults
 			// 
-			this.tabComparisonResults.AttachedControl = this.tabControlPanel5;
-			this.tabComparisonResults.Image = ((System.Drawing.Image)(resources.GetObject("tabComparisonResults.Image")));
-			this.tabComparisonResults.Name = "tabComparisonResults";
-			this.tabComparisonResults.Text = "Analysis Results";
+			this.tabAnalysisResults.AttachedControl = this.tabControlPanel5;
+			this.tabAnalysisResults.Image = ((System.Drawing.Image)(resources.GetObject("tabAnalysisResults.Image")));
+			this.tabAnalysisResults.Name = "tabAnalysisResults";
+			this.tabAnalysisResults.Text = "Analysis Results";
 			// 
 			// toolTip
 			// 
@@ -1281,7 +1281,7 @@ namespace Melretro.PointAdmin.WCAW
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox4)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBoxUserDatabases)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxFullControl)).EndInit();
 			this.expandPanelStatus.ResumeLayout(false);
 			this.expandPanelStatus.PerformLayout();
 			this.ctxMenuSiteBrowserTree.ResumeLayout(false);
